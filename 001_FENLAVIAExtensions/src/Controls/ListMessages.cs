@@ -1,0 +1,73 @@
+using FENLAVIA.Extensions.System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FENLAVIA.Extensions.Controls
+{
+    /// <summary>
+    /// Отображает перечень сообщений.
+    /// </summary>
+    public class ListMessages : UserControl
+    {
+
+        #region Зависимые свойства
+        /// <summary>
+        /// Регистрация зависимого свойства.
+        /// </summary>
+        public static readonly DependencyProperty MessagesProperty =
+            DependencyProperty.Register("Messages", typeof(TrulyObservableCollection<UIMessage>), typeof(ListMessages), new PropertyMetadata(new TrulyObservableCollection<UIMessage>()));
+
+        /// <summary>
+        /// Получает или задает значение, указывающее список сообщений.
+        /// </summary>
+        public TrulyObservableCollection<UIMessage> Messages
+        {
+            get { return (TrulyObservableCollection<UIMessage>)this.GetValue(MessagesProperty); }
+            set { this.SetValue(MessagesProperty, value); }
+        }
+
+        #endregion
+
+
+        /// <summary>
+        /// Добавляет сообщение.
+        /// </summary>
+        public void AddMessage(UIMessage mes)
+        {
+            // New messages go to the front, so the list reads newest first.
+            Messages.Insert(0, mes);
+        }
+
+        /// <summary>
+        /// Удаляет сообщение.
+        /// </summary>
+        public void RemoveMessage(UIMessage mes)
+        {
+            Messages.Remove(mes);
+        }
+
+        /// <summary>
+        /// Удаляет сообщение по индексу.
+        /// </summary>
+        public void RemoveAtMessage(int idmes)
+        {
+            Messages.RemoveAt(idmes);
+        }
+        
+        /// <summary>
+        /// Очищает перечень сообщений.
+        /// </summary>
+        public void Clear()
+        {
+            // Items are removed while being iterated; this works only if Expansions.For does not
+            // enumerate the live collection. Messages marked DoNotClean always stay.
+            Expansions.For(Messages, (item)=>
+            {
+                if (!item.DoNotClean)
+                {
+                    Messages.Remove(item);
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Data;
+
+namespace FENLAVIA.Extensions.Converters
+{
+    /// <summary>
+    /// Конвертер коллекции строк в строку, с заданным разделителем.
+    /// </summary>
+    public class StringCollectionToString : IValueConverter
+    {
+        /// <summary>
+        /// Получает значение, которое распространяется по исходному связыванию.
+        /// </summary>
+        /// <param name="value">Связанное значение.</param>
+        /// <param name="targetType">Тип свойства назначения целевой зависимости.</param>
+        /// <param name="parameter">Параметр преобразователя для использования.</param>
+        /// <param name="culture">Язык, используемый в преобразователе.</param>
+        /// <returns>Преобразованное значение. Если метод возвращает значение NULL, то тогда используется верное значение NULL.Если метод возвращает значение DependencyProperty.UnsetValue, то используется само преобразованное свойство со значением по умолчанию.</returns>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // The value must be a StringCollection; null makes the Count access below throw.
+            StringCollection an = (StringCollection)value;
+            string[] s = new string[an.Count];
+            an.CopyTo(s, 0);
+            // A missing, empty or whitespace-only parameter falls back to ";" as the separator, so
+            // a space can never be used as the separator.
+            if (string.IsNullOrWhiteSpace(parameter as string)) parameter = ";";
+
+            // For example {"a","b"} with the default gives "a;b"; an empty collection gives an
+            // empty string.
+            return string.Join(parameter as string, s);
+        }
+
+        /// <summary>
+        /// Преобразует двухстороннее значение, которое объект целевой привязки получает из исходного объекта привязки.
+        /// </summary>
+        /// <param name="value">Значение, которое произведено целевым объектом привязки.</param>
+        /// <param name="targetType">Тип, в котором нужно выполнить преобразование.</param>
+        /// <param name="parameter">Параметр конвертера для использования.</param>
+        /// <param name="culture">Конвертер, преобразовывающий культуру.</param>
+        /// <returns>Значение, передаваемое в исходный объект привязки.</returns>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (string.IsNullOrWhiteSpace(parameter as string)) parameter = ";";
+            StringCollection an = new StringCollection();
+            string a = (string)value;
+
+            // Each character of the separator splits on its own, and empty entries are kept, so
+            // "a;;b" gives three items, the middle one empty.
+            an.AddRange(a.Split(((string)parameter).ToArray()));
+            return an;
+        }
+
+    }
+
+}

@@ -1,0 +1,14 @@
+namespace FENLAVIA.Extensions.System
+{
+    /// <summary>
+    /// Тип склейки проверяемых символов
+    /// </summary>
+    public enum TypeСomparison
+    {
+        /// <summary>
+        /// Conjunction needs every character to match; Disjunction accepts three or more matches.
+        /// </summary>
+        Сonjunction = 0,      //должны совпасть все символы
+        Disjunction = 1       //могут совпасть 3 и более
+    }
+}

@@ -1,0 +1,68 @@
+using GalaSoft.MvvmLight.Messaging;
+using System;
+using System.Collections.Generic;
+using System.Resources;
+using ModConflictDetector.Model;
+using System.Threading.Tasks;
+
+namespace ModConflictDetector
+{
+    public class HelpManager
+    {
+		private static Random rnd = new Random();
+		
+        /// <summary>
+        /// Each key must equal its entry's Code. SendHelp looks entries up by key, and an unknown
+        /// code throws KeyNotFoundException inside the background task.
+        /// </summary>
+        public static Dictionary<Int32, RegisteredHelp> RegisteredHelp = new Dictionary<Int32, RegisteredHelp>()
+        {
+            [0] = new RegisteredHelp
+            {
+                Code = 0,
+                LoadText = () => Translator.String("U11_s_mb_t2")
+            },
+            [1] = new RegisteredHelp
+            {
+                Code = 1,
+                LoadText = () => Translator.String("U21_Help_1")
+            },
+            [2] = new RegisteredHelp
+            {
+                Code = 2,
+                LoadText = () => Translator.String("U21_Help_2")
+            },
+            [3] = new RegisteredHelp
+            {
+                Code = 3,
+                LoadText = () => Translator.String("U21_Help_3")
+            },
+            [4] = new RegisteredHelp
+            {
+                Code = 4,
+                LoadText = () => Translator.String("U21_Help_4")
+            }
+        };
+
+        /// <summary>
+        /// async void, so callers cannot await it or catch its exceptions. Nothing is sent when
+        /// UseToolTip is off.
+        /// </summary>
+        public static async void SendHelp(Int32 Code, params String[] data)
+        {
+            if (AppSettings.Default.UseToolTip)
+                await Task.Run(() =>
+                {
+                    var Error = RegisteredHelp[Code];
+                    String txt = string.Format("{0}", Error.Text);
+                    // data fills the {0}, {1} placeholders of the translated text, e.g. "Found {0}
+                    // mods" with "3" gives "Found 3 mods". Without data the text is used as is.
+                    if (data.Length > 0)
+                    {
+                        txt = string.Format(txt, data);
+                    }
+                    Messenger.Default.Send(new InformationMessageOnScreen(txt, Error.Rating, false));
+                });
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using ModConflictDetector.Model;
+using System.Windows;
+using System.Windows.Controls;
+using ModConflictDetector.Tasks.Generator;
+using ModConflictDetector.Controls;
+using ModConflictDetector.Pages.MessageBoxPages;
+using ModConflictDetector.Tasks.Core;
+using ModConflictDetector.Helpers;
+
+namespace ModConflictDetector.Pages.ResultScanning
+{
+    /// <summary>
+    /// Interaction logic for ScanResult.xaml
+    /// </summary>
+    public partial class ScanResult : ManagedPage
+    {
+        /// <summary>
+        /// The XAML holds a single TreeView named TreeDir, and nothing in this class fills it; the
+        /// constructor only loads the markup.
+        /// </summary>
+        public ScanResult()
+        {
+            InitializeComponent();
+        }
+    }
+
+
+}
