@@ -1,0 +1,10 @@
+namespace PribeTo.SimsMods.Enums
+{
+    public enum CategoryModEnum
+    {
+        teenposes,
+        youngadultposes,
+        childposes,
+        SingleCustomFiles
+    }
+}

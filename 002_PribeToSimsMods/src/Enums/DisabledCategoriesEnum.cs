@@ -1,0 +1,8 @@
+namespace PribeTo.SimsMods.Enums
+{
+    public enum DisabledCategoriesEnum
+    {
+        Disabled,
+        Indefined
+    }
+}
