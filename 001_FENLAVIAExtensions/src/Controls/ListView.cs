@@ -9,7 +9,7 @@ namespace FENLAVIA.Extensions.Controls
     /// Same name as the WPF ListView, so a file that imports both namespaces must qualify which one
     /// it means.
     /// </summary>
-    public class ListView : System.Windows.Controls.ListView
+    public class ListView : global::System.Windows.Controls.ListView
     {
         public ListView() : base()
         {

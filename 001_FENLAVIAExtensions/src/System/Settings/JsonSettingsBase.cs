@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace FENLAVIA.Extensions.System.Settings
 {
@@ -72,6 +73,53 @@ namespace FENLAVIA.Extensions.System.Settings
 
         #region Functions
 
+        /// <summary>
+        /// Создает настройки T из файла folder//name.json; без файла действуют значения по умолчанию.
+        /// </summary>
+        public static T OpenJsonSettings<T>(string folder, string name) where T : JsonSettingsBase, new()
+        {
+            T settings = new T { StorageFolder = folder, SettingName = name };
+            settings.SettingsGetDefaultValues?.Invoke(settings, new DefaultValuesEventArgs(settings.PropertiesDefault));
+
+            Directory.CreateDirectory(folder);
+            if (File.Exists(settings.Name))
+            {
+                using (JsonTextReader reader = new JsonTextReader(new StreamReader(settings.Name)))
+                {
+                    settings.Properties = js.Deserialize<Dictionary<string, PropertiesValue>>(reader) ?? new Dictionary<string, PropertiesValue>();
+                }
+                // Сохраненное имя типа возвращает значению его собственный тип.
+                foreach (var item in settings.Properties.Values)
+                {
+                    if (item.Value != null) item.Value = JToken.FromObject(item.Value).ToObject(Type.GetType(item.Type));
+                }
+            }
+            settings.SettingsLoaded?.Invoke(settings, EventArgs.Empty);
+
+            settings.PropertyChanged += settings.JsonSettingsBase_PropertyChanged;
+            return settings;
+        }
+
+        /// <summary>
+        /// Сохраненное значение, иначе копия значения по умолчанию, которая с этого момента хранится,
+        /// чтобы изменения внутри возвращенной коллекции записал Save.
+        /// </summary>
+        public T Get<T>(string name)
+        {
+            GettingValue?.Invoke(this, new GettingValueEventArgs(name));
+
+            if (!Properties.ContainsKey(name))
+            {
+                object value = PropertiesDefault[name];
+                Properties[name] = new PropertiesValue
+                {
+                    Type = value.GetType().AssemblyQualifiedName,
+                    Value = JToken.FromObject(value).ToObject(value.GetType())
+                };
+            }
+            return (T)Properties[name].Value;
+        }
+
         public void Reset()
         {
             // Clearing stored values makes every setting fall back to its default; Update then
@@ -96,6 +144,7 @@ namespace FENLAVIA.Extensions.System.Settings
 
         public void Save()
         {
+            SettingsSaving?.Invoke(this, new global::System.ComponentModel.CancelEventArgs());
             // FileMode.Create replaces any existing file completely.
             using (JsonTextWriter writer = new JsonTextWriter(new StreamWriter(new FileStream(Name, FileMode.Create))))
             {

@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace FENLAVIA.Extensions.Windows
+{
+    /// <summary>
+    /// Базовое окно программ.
+    /// </summary>
+    public class EWindow : Window
+    {
+    }
+}
