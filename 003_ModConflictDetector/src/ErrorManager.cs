@@ -32,7 +32,7 @@ namespace ModConflictDetector
 			{
 				Code = 0,
 				LoadText = () => Translator.String("U20_Exception_0"),
-				Rating = TypesMessages.warning
+				Rating = TypesMessages.Warnings
 
 			},
 			[1] = new RegisteredError
@@ -46,70 +46,70 @@ namespace ModConflictDetector
 			{
 				Code = 2,
 				LoadText = () => Translator.String("U20_Exception_2"),
-				Rating = TypesMessages.error,
+				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
 			[3] = new RegisteredError
 			{
 				Code = 3,
 				LoadText = () => Translator.String("U11_s_mb_t3"),
-				Rating = TypesMessages.error,
+				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
             [4] = new RegisteredError
 			{
 				Code = 4,
 				LoadText = () => Translator.String("U20_Exception_3"),
-				Rating = TypesMessages.warning,
+				Rating = TypesMessages.Warnings,
                 ReportToServer = false
 			},
             [5] = new RegisteredError
 			{
 				Code = 5,
 				LoadText = () => Translator.String("U20_Exception_4"),
-				Rating = TypesMessages.error,
+				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
             [6] = new RegisteredError
 			{
 				Code = 6,
 				LoadText = () => Translator.String("U20_Exception_5"),
-				Rating = TypesMessages.error,
+				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
             [7] = new RegisteredError
 			{
 				Code = 7,
 				LoadText = () => Translator.String("U20_Exception_6"),
-				Rating = TypesMessages.error,
+				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
             [8] = new RegisteredError
 			{
 				Code = 8,
 				LoadText = () => Translator.String("U20_Exception_7"),
-				Rating = TypesMessages.error,
+				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
             [9] = new RegisteredError
             {
                 Code = 9,
                 LoadText = () => Translator.String("U21_Exception_1"),
-                Rating = TypesMessages.warning,
+                Rating = TypesMessages.Warnings,
                 ReportToServer = false
             },
             [10] = new RegisteredError
             {
                 Code = 10,
                 LoadText = () => Translator.String("U21_Exception_2"),
-                Rating = TypesMessages.error,
+                Rating = TypesMessages.Error,
                 ReportToServer = false
             },
             [11] = new RegisteredError
             {
                 Code = 11,
                 LoadText = () => Translator.String("U22_Exception_1"),
-                Rating = TypesMessages.warning,
+                Rating = TypesMessages.Warnings,
                 ReportToServer = false
             }
         };

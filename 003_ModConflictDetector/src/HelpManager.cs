@@ -10,6 +10,18 @@ namespace ModConflictDetector
     public class HelpManager
     {
 		private static Random rnd = new Random();
+
+        /// <summary>
+        /// Коды подсказок RegisteredHelp.
+        /// </summary>
+        public static class FlagKeys
+        {
+            public const int FirstPageSearchResult = 0;
+            public const int HelpScanGameS = 1;
+            public const int HelpDelayS = 2;
+            public const int HelpFindDuplicatesS = 3;
+            public const int ChangeSettingsLang = 4;
+        }
 		
         /// <summary>
         /// Each key must equal its entry's Code. SendHelp looks entries up by key, and an unknown

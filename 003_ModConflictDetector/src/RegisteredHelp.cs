@@ -23,6 +23,6 @@ namespace ModConflictDetector
 		/// <summary>
 		/// Has no setter, so help is always info.
 		/// </summary>
-		public TypesMessages Rating { get; } = TypesMessages.info;
+		public TypesMessages Rating { get; } = TypesMessages.Information;
     }
 }

@@ -8,6 +8,7 @@ namespace FENLAVIA.Extensions.Controls
         Information = 0, //информация или простое сообщение
         Warnings = 1,    //Предупреждение
         Error = 2,       //Отсшибка
-        Help = 3         //Показать окно помощи
+        Help = 3,        //Показать окно помощи
+        Success = 4      //Успешное действие
     }
 }

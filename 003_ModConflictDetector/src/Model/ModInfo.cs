@@ -44,13 +44,13 @@ namespace ModConflictDetector.Model
         #endregion state
         #region constructor
         /// <summary>
-        /// Opens the file immediately and starts read-only. Only a CASTSim2k pose package in one of
-        /// the listed categories can be made writable, and only if its category is not
-        /// SingleCustomFiles after the integrity check.
+        /// Opens the file immediately. Game files are read-only and user mods writable; a CASTSim2k
+        /// pose package is writable only in one of the listed categories, and only if its category
+        /// is not SingleCustomFiles after the integrity check.
         /// </summary>
         public ModInfo(string file, bool isGame)
         {
-            IsReadOnly = true;
+            IsReadOnly = isGame;
             SimsMod = SimsModBase.FileOpen(file);
            
             if (isGame)
@@ -63,15 +63,15 @@ namespace ModConflictDetector.Model
             {
                 if (SimsMod.TypeISimsMod == TypeISimsModEnum.CASTSim2k)
                 {
-                    if (SimsMod.Categories == CategoryModEnum.teenposes
-                        || SimsMod.Categories == CategoryModEnum.youngadultposes
-                        || (SimsMod.Categories == CategoryModEnum.childposes && IsThisTS4))
+                    if (SimsMod.Categories == (int)CategoryModEnum.teenposes
+                        || SimsMod.Categories == (int)CategoryModEnum.youngadultposes
+                        || (SimsMod.Categories == (int)CategoryModEnum.childposes && IsThisTS4))
                     {
                         var mod = SimsMod.ToSimsModPackage();
                         mod.CheckIntegrityResources();
                         // The category is read from the converted package after the integrity
                         // check, not from SimsMod.
-                        if (mod.Categories != CategoryModEnum.SingleCustomFiles)
+                        if ((int)mod.Categories != (int)CategoryModEnum.SingleCustomFiles)
                             IsReadOnly = false;
 
                     }

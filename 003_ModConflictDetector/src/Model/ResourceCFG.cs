@@ -1,7 +1,5 @@
-using ModConflictDetector.Enums;
 using System.ComponentModel;
 using ModConflictDetector.ViewModel;
-using ModConflictDetector.Helpers;
 using System.Windows;
 
 namespace ModConflictDetector.Model

@@ -10,9 +10,9 @@ namespace ModConflictDetector.Model
         public TheSims4PackageIndexResource Resource { get; set; }
         public ModInfo File { get; set; }
         /// <summary>
-        /// Derived from the resource group on every read; throws if Resource is null.
+        /// Derived from the resource type on every read; throws if Resource is null.
         /// </summary>
-        public string Tag { get { return PackageTags.LoadTag(this.Resource.Group); } }
+        public string Tag { get { return PackageTags.LoadTag(this.Resource.Type); } }
 
         public string GetResourceString()
         {

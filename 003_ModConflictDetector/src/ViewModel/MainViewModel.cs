@@ -143,7 +143,7 @@ namespace ModConflictDetector.ViewModel
                 }
                 else
                 {
-                    ErrorManager.SendError(ErrorManager.TypesError.GetGameFile);
+                    ErrorManager.SendError(ErrorMessageEnum.GetGameFile);
                 }
                 Messenger.Default.Send(new NotificationMessage("LoadFalse"));
 
@@ -202,7 +202,7 @@ namespace ModConflictDetector.ViewModel
         {
             if(e.PropertyName == nameof(AppSettings.Default.Language))
             {
-                HelpManager.SendHelp(HelpManager.TypeHelp.ChangeSettingsLang);
+                HelpManager.SendHelp(HelpManager.FlagKeys.ChangeSettingsLang);
             }
         }
 

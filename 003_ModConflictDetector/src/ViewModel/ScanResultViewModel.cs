@@ -15,7 +15,6 @@ using ModConflictDetector.Model.Analyzer;
 using ModConflictDetector.Model.Navigator;
 using ModConflictDetector.Model.ResoursePackage;
 using ModConflictDetector.Model.ScanTypes;
-using ModConflictDetector.Model.Search;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -84,7 +83,7 @@ namespace ModConflictDetector.ViewModel
             if (Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
             // The command is enabled only if at least one selected file is neither disabled nor a
             // game file. Game files are never disabled.
-            if (FilesList.Where(x => x.SimsMod.TypeISimsMod != TypeISimsModEnum.TypeSimsModDisabled && !x.IsGameFile).Count() == 0) return false;
+            if (FilesList.Where(x => x.SimsMod.TypeISimsMod != TypeISimsModEnum.Disabled && !x.IsGameFile).Count() == 0) return false;
             return true;
         }
 
@@ -92,28 +91,28 @@ namespace ModConflictDetector.ViewModel
         {
             // This uses the same filter as the can-execute check, so already disabled files and
             // game files in a mixed selection are skipped.
-            var FilesList = SelectedFiles.Cast<ModInfo>().ToList().Where(x => x.SimsMod.TypeISimsMod != TypeISimsModEnum.TypeSimsModDisabled && !x.IsGameFile).ToList();
+            var FilesList = SelectedFiles.Cast<ModInfo>().ToList().Where(x => x.SimsMod.TypeISimsMod != TypeISimsModEnum.Disabled && !x.IsGameFile).ToList();
             FilesList.ForEach(x =>
             {
                 x.SimsMod.Disabling();
                 x.SimsMod.ToIndefined();
                 x.SimsModUpdate();
             });
-            HelpManager.SendHelp(HelpFile.FirstPageSearchResult);
+            HelpManager.SendHelp(HelpManager.FlagKeys.FirstPageSearchResult);
         }
 
         private bool ActivationFileCommandExecude(IEnumerable SelectedFiles)
         {
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
             if (Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
-            if (FilesList.Where(x => x.SimsMod.TypeISimsMod == TypeISimsModEnum.TypeSimsModDisabled).Count() == 0) return false;
+            if (FilesList.Where(x => x.SimsMod.TypeISimsMod == TypeISimsModEnum.Disabled).Count() == 0) return false;
             return true;
         }
 
         private void ActivationFileCommandAction(IEnumerable SelectedFiles)
         {
             // Only the disabled files in the selection are enabled again. The others are ignored.
-            var FilesList = SelectedFiles.Cast<ModInfo>().ToList().Where(x => x.SimsMod.TypeISimsMod == TypeISimsModEnum.TypeSimsModDisabled).ToList();
+            var FilesList = SelectedFiles.Cast<ModInfo>().ToList().Where(x => x.SimsMod.TypeISimsMod == TypeISimsModEnum.Disabled).ToList();
             FilesList.ForEach(x =>
             {
                 // The mod is cast to its disabled form before UnDisabling is called.
@@ -121,7 +120,7 @@ namespace ModConflictDetector.ViewModel
                 x.SimsMod.ToIndefined();
                 x.SimsModUpdate();
             });
-            HelpManager.SendHelp(HelpFile.FirstPageSearchResult);
+            HelpManager.SendHelp(HelpManager.FlagKeys.FirstPageSearchResult);
         }
 
         #endregion ICommand Disabled-Activation
@@ -135,7 +134,7 @@ namespace ModConflictDetector.ViewModel
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
             // Exactly one file must be selected. CAS editor files are allowed even when read-only,
             // and all other files must be writable.
-            return FilesList.Count == 1 && (FilesList[0].SimsMod.Categories == Categories.CASEditor || !FilesList[0].IsReadOnly);
+            return FilesList.Count == 1 && (FilesList[0].SimsMod.Categories == (int)OtherCategoriesEnum.Cfg || !FilesList[0].IsReadOnly);
         }
 
         private async void OpenFileCommandAction(IEnumerable SelectedFiles)
@@ -143,7 +142,7 @@ namespace ModConflictDetector.ViewModel
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
             var Item = FilesList[0];
             var L = Item.SimsMod.Categories;
-            if (L == Categories.CASEditor)
+            if (L == (int)OtherCategoriesEnum.Cfg)
             {
                 if (AppSettings.Default.OpenBuiltCFGEditor)
                 {
@@ -216,7 +215,7 @@ namespace ModConflictDetector.ViewModel
 
                 Messenger.Default.Send(new NotificationMessage("LoadFalse"));
 
-                HelpManager.SendHelp(HelpFile.FirstPageSearchResult);
+                HelpManager.SendHelp(HelpManager.FlagKeys.FirstPageSearchResult);
 
                 FilesNotGame.ForEach(x =>
                 {

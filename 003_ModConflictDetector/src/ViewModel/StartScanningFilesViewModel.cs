@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight;
 using Microsoft.Win32;
 using ModConflictDetector.Model.Navigator;
 using ModConflictDetector.Model.ScanTypes;
+using PribeTo.SimsMods.Enums;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -147,13 +148,13 @@ namespace ModConflictDetector.ViewModel
         public ICommand OpenFileCommand => new GalaSoft.MvvmLight.CommandWpf.RelayCommand<IEnumerable>(OpenFileCommandAction, OpenFileCommandExecude);
 
         /// <summary>
-        /// Enabled only for exactly one selected item whose Categories value is 1024, the value
-        /// this class labels CFG. If SelectedFiles is null, Cast throws.
+        /// Enabled only for exactly one selected item whose Categories value is OtherCategoriesEnum.Cfg,
+        /// a Resource.cfg file. If SelectedFiles is null, Cast throws.
         /// </summary>
         private bool OpenFileCommandExecude(IEnumerable SelectedFiles)
         {
             var list = SelectedFiles.Cast<ModConflictDetector.Model.ModInfo>().ToList();
-            return list.Count == 1 && list[0].SimsMod.Categories == 1024;
+            return list.Count == 1 && list[0].SimsMod.Categories == (int)OtherCategoriesEnum.Cfg;
         }
 
         /// <summary>
@@ -166,7 +167,7 @@ namespace ModConflictDetector.ViewModel
             var first = list[0];
             switch (first.SimsMod.Categories)
             {
-                case 1024: // CFG
+                case (int)OtherCategoriesEnum.Cfg:
                     if (AppSettings.Default.OpenBuiltCFGEditor)
                     {
                         // Navigation happens first so the editor page exists before the file path

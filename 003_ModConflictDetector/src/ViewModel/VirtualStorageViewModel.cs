@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Command;
 using ModConflictDetector.Converters;
 using ModConflictDetector.Model;
 using ModConflictDetector.Model.Navigator;
-using ModConflictDetector.Views;
 using Color = System.Windows.Media.Color;
 using Image = System.Drawing.Image;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;

@@ -32,7 +32,7 @@ namespace ModConflictDetector.Model.Analyzer
         /// </summary>
         ConcurrentDictionary<UInt32, ConcurrentBag<ResourceInfo>> Resources = new ConcurrentDictionary<uint, ConcurrentBag<ResourceInfo>>();
         /// <summary>
-        /// Only non-game CAS-part packages go here, and only these are checked in ConflictSearch.
+        /// Only non-game The Sims 4 packages go here, and only these are checked in ConflictSearch.
         /// Game files contribute resources but are never analyzed themselves.
         /// </summary>
         ConcurrentBag<ModInfo> AnalyzedFiles = new ConcurrentBag<ModInfo>();
@@ -111,10 +111,10 @@ namespace ModConflictDetector.Model.Analyzer
             else
                 SimsModFiles[item.SimsMod.Categories] = new ConcurrentBag<ModInfo>() { item };
 
-            // Only CAS-part packages have their resources indexed. Every file is still grouped by
-            // category above.
+            // Only readable The Sims 4 packages have their resources indexed. Every file is still
+            // grouped by category above.
             if ((item.SimsMod.TypeISimsMod == PribeTo.SimsMods.Enums.TypeISimsModEnum.Package) && 
-                item.SimsMod.ToSimsModPackage().Categories == PribeTo.SimsMods.Enums.PackageCategoriesEnum.CASPart)
+                item.SimsMod.ToSimsModPackage().Categories == PribeTo.SimsMods.Enums.PackageCategoriesEnum.TS4)
             {
                 var CurrentFile = this.CurrentFile = item;
                 var simsmod = CurrentFile.SimsMod.ToSimsModPackage();

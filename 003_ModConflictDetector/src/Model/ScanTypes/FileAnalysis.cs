@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
-using ModConflictDetector.Pages.MessageBoxPages;
-using ModConflictDetector.Pages.PublicPages;
 using ModConflictDetector.ViewModel;
 
 namespace ModConflictDetector.Model.ScanTypes
@@ -88,7 +86,7 @@ namespace ModConflictDetector.Model.ScanTypes
                 OnPropertyChanged(nameof(ScanFolder));
             }
         }
-        public string SearchMask { get; set; }
+        public string SearchMask { get; set; } = "*";
         public bool IsSupportsTree { get { return true; } }
         #endregion
         #region constructor

@@ -1,11 +1,7 @@
 using ModConflictDetector.Model;
 using System.Windows;
 using System.Windows.Controls;
-using ModConflictDetector.Tasks.Generator;
 using ModConflictDetector.Controls;
-using ModConflictDetector.Pages.MessageBoxPages;
-using ModConflictDetector.Tasks.Core;
-using ModConflictDetector.Helpers;
 
 namespace ModConflictDetector.Pages.ResultScanning
 {

@@ -1,0 +1,11 @@
+namespace ModConflictDetector.Model
+{
+    /// <summary>
+    /// Способ удаления файлов.
+    /// </summary>
+    public enum FileRemovalMethod
+    {
+        MoveToTrash,
+        PermanentlyDelete
+    }
+}

@@ -1,0 +1,8 @@
+namespace ModConflictDetector.Model.ResoursePackage
+{
+    public enum InfoResourseType
+    {
+        CASP,
+        CWAL
+    }
+}
