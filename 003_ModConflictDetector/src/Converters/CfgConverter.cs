@@ -4,15 +4,15 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using System.Windows.Data;
 
 namespace ModConflictDetector.Converters
 {
     /// <summary>
     /// Текст Resource.cfg в перечень записей ResourceCFG и обратно. Строка "Priority N" задает
-    /// приоритет следующих строк "PackedFile шаблон"; прочие строки не переносятся.
+    /// приоритет следующих строк "PackedFile шаблон"; прочие строки не переносятся. Вызывается
+    /// напрямую из CfgEditorViewModel.
     /// </summary>
-    public class CfgConverter : IValueConverter
+    public class CfgConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

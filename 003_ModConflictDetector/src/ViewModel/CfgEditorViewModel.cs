@@ -289,21 +289,7 @@ namespace ModConflictDetector.ViewModel
             // open stream, it is overwritten in place.
             if (fs == null && ChangesMade)
             {
-                Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
-                saveFileDialog.FileName = "Resource.cfg";
-
-                if (saveFileDialog.ShowDialog() == true)
-                {
-                    using (StreamWriter streamWriter = new StreamWriter(saveFileDialog.FileName))
-                    {
-                        streamWriter.Write(CfgText);
-                        streamWriter.Flush();
-                    }
-                    // Assigning the path reopens the saved file, so the next save writes through
-                    // the stream.
-                    CfgFile = saveFileDialog.FileName;
-                    ChangesMade = false;
-                }
+                SaveCfgFileAs();
             }
             else if (fs != null)
             {
@@ -313,6 +299,27 @@ namespace ModConflictDetector.ViewModel
                 StreamWriter streamWriter = new StreamWriter(fs);
                 streamWriter.Write(CfgText);
                 streamWriter.Flush();
+                ChangesMade = false;
+            }
+        }
+        /// <summary>
+        /// Сохранение в файл, выбранный в диалоге
+        /// </summary>
+        private void SaveCfgFileAs()
+        {
+            Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
+            saveFileDialog.FileName = "Resource.cfg";
+
+            if (saveFileDialog.ShowDialog() == true)
+            {
+                using (StreamWriter streamWriter = new StreamWriter(saveFileDialog.FileName))
+                {
+                    streamWriter.Write(CfgText);
+                    streamWriter.Flush();
+                }
+                // Assigning the path reopens the saved file, so the next save writes through
+                // the stream.
+                CfgFile = saveFileDialog.FileName;
                 ChangesMade = false;
             }
         }

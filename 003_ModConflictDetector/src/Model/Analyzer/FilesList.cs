@@ -161,6 +161,9 @@ namespace ModConflictDetector.Model.Analyzer
                             {
                                 file.FilesCopys.Add(file2);
                                 file2.FilesCopys.Add(file);
+                                // The later file's own iteration may already have run, so it is
+                                // flagged here as well.
+                                file2.ConflictType |= ConflictTypeModEnum.Duplicates;
                             }
                         }
                         else break;
