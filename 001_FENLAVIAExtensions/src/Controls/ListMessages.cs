@@ -1,6 +1,7 @@
 using FENLAVIA.Extensions.System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace FENLAVIA.Extensions.Controls
 {
@@ -9,6 +10,13 @@ namespace FENLAVIA.Extensions.Controls
     /// </summary>
     public class ListMessages : UserControl
     {
+        /// <summary>
+        /// Команда Delete с сообщением в параметре убирает это сообщение из перечня.
+        /// </summary>
+        public ListMessages()
+        {
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Delete, (s, e) => RemoveMessage((UIMessage)e.Parameter)));
+        }
 
         #region Зависимые свойства
         /// <summary>
