@@ -61,7 +61,7 @@ namespace ModConflictDetector
         {
             return true;
         }
-        private void Application_Startup(object sender, StartupEventArgs e)
+        private async void Application_Startup(object sender, StartupEventArgs e)
         {
             // With OneProcess off, every launch starts normally; with it on, only the first
             // instance continues.
@@ -79,6 +79,9 @@ namespace ModConflictDetector
                     App.Current.Resources.MergedDictionaries.Remove(prev);
                     App.Current.Resources.MergedDictionaries.Insert(prev_index, DictionaryColor);
                 }
+                // One sign-in at start; a failed one leaves AuthorizeResult null, so no report is sent.
+                if (AppSettings.Default.StatisticsAndErrorReporting)
+                    AuthorizeResult = (await InternetСonnection.Authorization(InternetСonnection.GetMacAddress(), Assembly.GetExecutingAssembly().GetName().Version.ToString())).Result;
             }
             else
             {

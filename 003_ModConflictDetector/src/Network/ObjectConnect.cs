@@ -100,7 +100,7 @@ namespace ModConflictDetector.Network
             {
                 using (var client = new WebClient())
                 {
-                    var uri = "http://stats.example/ModConflictDetector/MCD2/input.php?method=аuthorization";
+                    var uri = AppSettings.Default.ServerAddress + "?method=аuthorization";
                     // Only the pieces shown are concatenated as they are, without URL encoding, so
                     // a value containing & or = would split into extra form fields.
                     var data = string.Format("MACID={0}&", mac) +
@@ -148,7 +148,7 @@ namespace ModConflictDetector.Network
             {
                 using (var client = new WebClient())
                 {
-                    var uri = "http://stats.example/ModConflictDetector/MCD2/input.php?method=сheckupdate";
+                    var uri = AppSettings.Default.ServerAddress + "?method=сheckupdate";
                     var data = string.Format("Language={0}&", AppSettings.Default.Language.ToString()) +
                                 string.Format("Version={0}", version);
                     client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
@@ -187,7 +187,7 @@ namespace ModConflictDetector.Network
             {
                 using (var client = new WebClient())
                 {
-                    var uri = "http://stats.example/ModConflictDetector/MCD2/input.php?method=errorreporting";
+                    var uri = AppSettings.Default.ServerAddress + "?method=errorreporting";
                     // Unlike Authorization and CheckUpdate, the free-text fields are URL encoded,
                     // so comments with & or = reach the server intact.
                     var data = string.Format("IDUser={0}&", userID) +

@@ -1,0 +1,80 @@
+using ModConflictDetector.Network;
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ModConflictDetector.Tests
+{
+    /// <summary>
+    /// InternetСonnection against the statistics server stand-in, started on a free local port.
+    /// </summary>
+    public class NetworkTests : IDisposable
+    {
+        private readonly string savedAddress = AppSettings.Default.ServerAddress;
+        private readonly StatsServer.StatsServer server;
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public NetworkTests()
+        {
+            server = new StatsServer.StatsServer(FreePort(), "2.1.0.0", "http://127.0.0.1/mcd.zip", "Faster scans");
+            server.Start();
+            AppSettings.Default.ServerAddress = server.Address;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            AppSettings.Default.ServerAddress = savedAddress;
+        }
+
+        [Fact]
+        public async Task CheckUpdateComparesWithTheNewestVersion()
+        {
+            var older = await InternetСonnection.CheckUpdate("2.0.5.0");
+            Assert.False(older.IsError);
+            Assert.True(older.Result.IsNewVersion);
+            Assert.Equal("2.1.0.0", older.Result.Version);
+            Assert.Equal("http://127.0.0.1/mcd.zip", older.Result.URL);
+
+            var newest = await InternetСonnection.CheckUpdate("2.1.0.0");
+            Assert.False(newest.Result.IsNewVersion);
+        }
+
+        [Fact]
+        public async Task SignInKeepsTheUserAndErrorReportsAreKept()
+        {
+            var first = await InternetСonnection.Authorization("00AABBCCDDEE", "2.0.0.0");
+            var second = await InternetСonnection.Authorization("00AABBCCDDEE", "2.0.0.0");
+            Assert.False(first.IsError);
+            Assert.Equal(first.Result.IDUser, second.Result.IDUser);
+            Assert.True(second.Result.NumberConnect > first.Result.NumberConnect);
+
+            var report = await InternetСonnection.SendErrorReport(first.Result.IDUser, "error & text", "a=b");
+            Assert.False(report.IsError);
+            Assert.Equal(1, report.Result.IDReport);
+            Assert.Equal("error & text", server.Reports[0]["TextError"]);
+        }
+
+        [Fact]
+        public async Task WithNoServerEveryCallAnswersAnError()
+        {
+            server.Dispose();
+            AppSettings.Default.ServerAddress = $"http://127.0.0.1:{FreePort()}/input.php";
+            var update = await InternetСonnection.CheckUpdate("1.0.0.0");
+            var signIn = await InternetСonnection.Authorization("00AABBCCDDEE", "1.0.0.0");
+            var report = await InternetСonnection.SendErrorReport(1, "text", string.Empty);
+            Assert.True(update.IsError && signIn.IsError && report.IsError);
+            Assert.Equal(new[] { -1, -1, -1 }, new[] { update.ConnectErrorResult.ErrorCode, signIn.ConnectErrorResult.ErrorCode, report.ConnectErrorResult.ErrorCode });
+        }
+    }
+}
