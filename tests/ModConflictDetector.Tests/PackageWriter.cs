@@ -22,6 +22,11 @@ namespace ModConflictDetector.Tests
 
         public uint Minor { get; set; } = 1;
 
+        /// <summary>
+        /// Index flag bit 0: every entry has the first entry's Type, held once after the flags.
+        /// </summary>
+        public bool SameType { get; set; }
+
         public PackageWriter Add(uint type, uint group, ulong instance, byte[] data) =>
             AddStored(type, group, instance, data, data.Length, 0);
 
@@ -52,11 +57,13 @@ namespace ModConflictDetector.Tests
                     bw.Write(e.Stored);
                 }
                 long index = bw.BaseStream.Position;
-                bw.Write(0u); // flags: nothing held once
+                bw.Write(SameType ? 1u : 0u);
+                if (SameType) bw.Write(entries[0].Type);
                 for (int i = 0; i < entries.Count; i++)
                 {
                     var e = entries[i];
-                    bw.Write(e.Type); bw.Write(e.Group);
+                    if (!SameType) bw.Write(e.Type);
+                    bw.Write(e.Group);
                     bw.Write((uint)(e.Instance >> 32)); bw.Write((uint)e.Instance);
                     bw.Write(positions[i] + extraOffset);
                     bw.Write((uint)e.Stored.Length | 0x80000000u);

@@ -45,6 +45,52 @@ namespace ModConflictDetector.Tests
         }
 
         [Fact]
+        public void IndexWithTypeHeldOnceAndRefPackLongCodes()
+        {
+            // RefPack: 4 literals, a 3-byte code copying 8 from 4 back, a 4-byte code copying 10 from 12 back, end.
+            byte[] refPack = { 0x10, 0xFB, 0x00, 0x00, 0x16, 0xE0, 0x41, 0x42, 0x43, 0x44, 0x84, 0x00, 0x03, 0xC0, 0x00, 0x0B, 0x05, 0xFC };
+            using (var dir = new TempFolder())
+            {
+                new PackageWriter { SameType = true }
+                    .AddStored(0x00B2D882, 1, 10, refPack, 22, 0xFFFF)
+                    .Add(0x00B2D882, 2, 20, Plain)
+                    .Save(dir.File("same.package"));
+
+                using (var mod = SimsModBase.FileOpen(dir.File("same.package")))
+                {
+                    var package = mod.ToSimsModPackage();
+                    Assert.Equal(new[] { "0x00B2D882-0x00000001-0x000000000000000A", "0x00B2D882-0x00000002-0x0000000000000014" },
+                        package.ResourceList.Select(r => r.ToString()));
+                    Assert.Equal("ABCDABCDABCDABCDABCDAB", Encoding.ASCII.GetString(Read(package.GetStreamResource(package.ResourceList[0]))));
+                    Assert.Equal(Plain, Read(package.GetStreamResource(package.ResourceList[1])));
+                }
+            }
+        }
+
+        [Fact]
+        public void Sims3PackagesAreTs3()
+        {
+            using (var dir = new TempFolder())
+            {
+                new PackageWriter { Minor = 0 }.Add(1, 2, 3, Plain).Save(dir.File("old.package"));
+                var info = new FileInfo(dir.File("old.package"));
+                info.CreationTime = info.LastWriteTime = info.LastAccessTime = new System.DateTime(2012, 1, 1);
+                new PackageWriter { Minor = 0 }.Add(1, 2, 3, Plain).Save(dir.File("new.package"));
+
+                using (var mod = SimsModBase.FileOpen(dir.File("old.package")))
+                {
+                    Assert.Equal(PackageCategoriesEnum.TS3, mod.ToSimsModPackage().Categories);
+                    Assert.Null(mod.ToSimsModPackage().ResourceList);
+                }
+                using (var mod = SimsModBase.FileOpen(dir.File("new.package")))
+                {
+                    Assert.Equal(PackageCategoriesEnum.TS3New, mod.ToSimsModPackage().Categories);
+                    Assert.Single(mod.ToSimsModPackage().ResourceList);
+                }
+            }
+        }
+
+        [Fact]
         public void BrokenPackagesAreErorPackage()
         {
             using (var dir = new TempFolder())

@@ -1,14 +1,9 @@
-using PribeTo.SimsMods.Enums;
-using System.IO;
-
 namespace PribeTo.SimsMods.Interfaces
 {
+    /// <summary>
+    /// Мод игры; реализует SimsModBase.
+    /// </summary>
     public interface ISimsMod
     {
-        FileInfo AboutFile { get; }
-
-        TypeISimsModEnum TypeISimsMod { get; }
-
-        int Categories { get; }
     }
 }
