@@ -53,6 +53,10 @@ namespace ModConflictDetector.Tests
                 Assert.Contains(a, b.FilesConflictsResource.Keys);
                 Assert.Equal(ConflictTypeModEnum.ConflictGame, mods["e.package"].ConflictType);
                 Assert.Equal(ConflictTypeModEnum.None, mods["f.package"].ConflictType);
+                File.WriteAllText(dir.File("Resource.cfg"), "Priority 500");
+                Assert.False(a.IsReadOnly);
+                Assert.True(files.Single(x => x.IsGameFile).IsReadOnly);
+                Assert.True(new ModInfo(dir.File("Resource.cfg"), false).IsReadOnly);
                 Assert.Equal(StatusAnalysis.Ready, files.StatusAnalysis);
                 Assert.Equal(Status.NotStarted, files.Status);
             }

@@ -44,14 +44,16 @@ namespace ModConflictDetector.Model
         #endregion state
         #region constructor
         /// <summary>
-        /// Opens the file immediately. Game files are read-only and user mods writable; a CASTSim2k
-        /// pose package is writable only in one of the listed categories, and only if its category
-        /// is not SingleCustomFiles after the integrity check.
+        /// Opens the file immediately. Game files and other files are read-only, user packages whose
+        /// resources can be read are writable; a CASTSim2k pose package is writable only in one of the
+        /// listed categories, and only if its category is not SingleCustomFiles after the integrity
+        /// check.
         /// </summary>
         public ModInfo(string file, bool isGame)
         {
-            IsReadOnly = isGame;
             SimsMod = SimsModBase.FileOpen(file);
+            // The resource preview and conflict marks need a package whose resources can be read.
+            IsReadOnly = isGame || SimsMod.TypeISimsMod != TypeISimsModEnum.Package || SimsMod.ToSimsModPackage().ResourceList == null;
            
             if (isGame)
             {
