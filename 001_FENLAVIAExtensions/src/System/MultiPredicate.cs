@@ -11,7 +11,7 @@ namespace FENLAVIA.Extensions.System
     {
         private readonly List<Predicate<T>> Predicates = new List<Predicate<T>>();
 
-        public TypeСomparison Comparison { get; }
+        private readonly TypeСomparison Comparison;
 
         public MultiPredicate() : this(TypeСomparison.Сonjunction) { }
 

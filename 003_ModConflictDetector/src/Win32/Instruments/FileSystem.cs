@@ -7,7 +7,6 @@ namespace Win32.Instruments
 {
     public enum IconSize
     {
-        Small,
         Large
     }
 
@@ -20,12 +19,11 @@ namespace Win32.Instruments
         private static extern bool CreateHardLink(string lpFileName, string lpExistingFileName, System.IntPtr lpSecurityAttributes);
 
         /// <summary>
-        /// Значок, который Windows связывает с файлом; Small уменьшает его до 16x16.
+        /// Большой значок, который Windows связывает с файлом.
         /// </summary>
         public static Icon GetIconFromFile(string path, IconSize size)
         {
-            var icon = Icon.ExtractAssociatedIcon(path);
-            return size == IconSize.Large ? icon : new Icon(icon, 16, 16);
+            return Icon.ExtractAssociatedIcon(path);
         }
 
         public static void CreateHardLinkFile(string existingFile, string newFile)

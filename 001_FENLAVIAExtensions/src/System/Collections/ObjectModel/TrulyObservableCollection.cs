@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -10,13 +9,6 @@ namespace FENLAVIA.Extensions.System.Collections.ObjectModel
     /// </summary>
     public class TrulyObservableCollection<T> : ObservableCollection<T> where T : INotifyPropertyChanged
     {
-        public TrulyObservableCollection() { }
-
-        public TrulyObservableCollection(IEnumerable<T> items)
-        {
-            foreach (var item in items) Add(item);
-        }
-
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
