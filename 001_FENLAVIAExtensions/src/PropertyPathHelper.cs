@@ -1,3 +1,5 @@
+using System.Reflection;
+
 namespace FENLAVIA.Extensions
 {
     /// <summary>
@@ -10,7 +12,11 @@ namespace FENLAVIA.Extensions
             foreach (var name in path.Split('.'))
             {
                 if (obj == null) return null;
-                obj = obj.GetType().GetProperty(name)?.GetValue(obj);
+                // The most derived property of that name, as a binding takes it, where a subclass hides the base one.
+                PropertyInfo property = null;
+                for (var type = obj.GetType(); property == null && type != null; type = type.BaseType)
+                    property = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                obj = property?.GetValue(obj);
             }
             return obj;
         }

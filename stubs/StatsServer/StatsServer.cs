@@ -21,7 +21,6 @@ namespace StatsServer
             public int IDUser;
             public int NumberConnect;
             public string DateFirst;
-            public Dictionary<string, string> Fields;
         }
 
         private readonly HttpListener listener = new HttpListener();
@@ -87,7 +86,7 @@ namespace StatsServer
             {
                 switch (method)
                 {
-                    case "\u0430uthorization": answer = Authorize(form); break;
+                    case "\u0430uthorization": answer = Authorize(form, context.Request.RemoteEndPoint.Address.ToString()); break;
                     case "\u0441heckupdate": answer = CheckUpdate(form); break;
                     case "errorreporting": answer = ErrorReport(form); break;
                     default: answer = new { IsError = true, ConnectErrorResult = new { ErrorCode = 1, ErrorMessage = "Unknown method" } }; break;
@@ -99,7 +98,7 @@ namespace StatsServer
             context.Response.Close();
         }
 
-        private object Authorize(Dictionary<string, string> form)
+        private object Authorize(Dictionary<string, string> form, string address)
         {
             form.TryGetValue("MACID", out var mac);
             var now = DateTime.Now.ToString("s");
@@ -109,7 +108,6 @@ namespace StatsServer
                 machines[mac ?? string.Empty] = machine;
             }
             machine.NumberConnect++;
-            machine.Fields = form;
             string Field(string name) => form.TryGetValue(name, out var value) ? value : null;
             return new
             {
@@ -121,7 +119,7 @@ namespace StatsServer
                     SWVersion = Field("SWVersion"),
                     OSLanguage = Field("OSLanguage"),
                     SWLanguage = Field("SWLanguage"),
-                    IPAddress = "127.0.0.1",
+                    IPAddress = address,
                     machine.NumberConnect,
                     machine.DateFirst,
                     DateLast = now

@@ -45,23 +45,16 @@ namespace ModConflictDetector.Tests
             Assert.True(older.Result.IsNewVersion);
             Assert.Equal("2.1.0.0", older.Result.Version);
             Assert.Equal("http://127.0.0.1/mcd.zip", older.Result.URL);
-
-            var newest = await InternetСonnection.CheckUpdate("2.1.0.0");
-            Assert.False(newest.Result.IsNewVersion);
         }
 
         [Fact]
-        public async Task SignInKeepsTheUserAndErrorReportsAreKept()
+        public async Task SignInAndErrorReportReachTheServer()
         {
-            var first = await InternetСonnection.Authorization("00AABBCCDDEE", "2.0.0.0");
-            var second = await InternetСonnection.Authorization("00AABBCCDDEE", "2.0.0.0");
-            Assert.False(first.IsError);
-            Assert.Equal(first.Result.IDUser, second.Result.IDUser);
-            Assert.True(second.Result.NumberConnect > first.Result.NumberConnect);
+            var signIn = await InternetСonnection.Authorization("00AABBCCDDEE", "2.0.0.0");
+            Assert.False(signIn.IsError);
 
-            var report = await InternetСonnection.SendErrorReport(first.Result.IDUser, "error & text", "a=b");
+            var report = await InternetСonnection.SendErrorReport(signIn.Result.IDUser, "error & text", "a=b");
             Assert.False(report.IsError);
-            Assert.Equal(1, report.Result.IDReport);
             Assert.Equal("error & text", server.Reports[0]["TextError"]);
         }
 

@@ -78,9 +78,17 @@ namespace ModConflictDetector.Tests
                 Assert.Equal("package", editor.CfgData[1].FileType);
 
                 editor.CfgData[1].Priority = 1000;
-                Assert.Equal("Priority 500\r\nPackedFile *.package\r\nPriority 1000\r\nPackedFile Folder/*/*.package\r\n", editor.CfgText);
-                editor.SaveCfgFileAction();
-                Assert.Equal(editor.CfgText, File.ReadAllText(path));
+                var edited = "Priority 500\r\nPackedFile *.package\r\nPriority 1000\r\nPackedFile Folder/*/*.package\r\n";
+                Assert.Equal(edited, editor.CfgText);
+
+                // Opening another file after a grid edit asks once; the answer "save" writes the edit.
+                File.WriteAllText(dir.File("Other.cfg"), "Priority 100\r\n");
+                int asked = 0;
+                using (Messenger.Default.RegisterAsyncMessage<NotificationMessage<object>, object>(m => Task.FromResult<object>(++asked > 0)))
+                    Messenger.Default.Send(dir.File("Other.cfg"));
+                Assert.Equal(1, asked);
+                Assert.Equal(edited, File.ReadAllText(path));
+                Assert.Equal("Priority 100\r\n", editor.CfgText);
             }
         }
 
@@ -124,6 +132,9 @@ namespace ModConflictDetector.Tests
                 var again = JsonSettingsBase.OpenJsonSettings<AppSettings>(dir.Path, "Settings");
                 Assert.Equal(dir.Path, again.HomeDir);
                 Assert.False(again.IsGameLoad);
+                again.SettingChanging += (s, e) => e.Cancel = e.SettingName == nameof(AppSettings.HomeDir);
+                again.HomeDir = "elsewhere";
+                Assert.Equal(dir.Path, again.HomeDir);
                 again.Reset();
                 Assert.Equal(string.Empty, again.HomeDir);
                 Assert.True(again.IsGameLoad);
@@ -170,6 +181,15 @@ namespace ModConflictDetector.Tests
                 Assert.Equal(new[] { "*", "Hair" }, cas.Children.Select(x => x.Name));
                 Assert.Empty(tree.Children.Single(x => x.Name == "Build").Children);
             }
+        }
+
+        [Fact]
+        public void ResultsPageFileCommandsAreOffBeforeAScan()
+        {
+            var page = new ScanResultViewModel();
+            var commands = new[] { page.DisabledFileCommand, page.ActivationFileCommand, page.DeleteFileCommand, page.ToVirtualStorageCommand, page.OpenFileCommand, page.OpenFileInExplorerCommand };
+            Assert.All(commands, x => Assert.False(x.CanExecute(new object[0])));
+            page.Cleanup();
         }
     }
 }

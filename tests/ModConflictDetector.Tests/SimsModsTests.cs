@@ -182,11 +182,11 @@ namespace ModConflictDetector.Tests
             byte[] name = Encoding.BigEndianUnicode.GetBytes("yfTop_Blouse");
             bw.Write((byte)name.Length); bw.Write(name);
             bw.Write(1.5f); bw.Write((ushort)2); bw.Write(3u); bw.Write(4u);
-            bw.Write((byte)(ParmFlag.ShowInUI | ParmFlag.AllowForRandom));
+            bw.Write((byte)ParmFlag.Package);
             casp.Position = 0;
             var part = new CASPType(casp);
             Assert.Equal("yfTop_Blouse", part.Name);
-            Assert.Equal(ParmFlag.ShowInUI | ParmFlag.AllowForRandom, part.ParameterFlags);
+            Assert.Equal(ParmFlag.Package, part.ParameterFlags);
 
             var cwal = new MemoryStream();
             bw = new BinaryWriter(cwal);

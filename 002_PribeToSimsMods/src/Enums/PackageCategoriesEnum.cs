@@ -10,7 +10,6 @@ namespace PribeTo.SimsMods.Enums
         TS3New = 3,
         TS4Сonvert = 4,
         ErorPackage = 5,
-        Indefined = 6,
-        CASPart = 7
+        Indefined = 6
     }
 }

@@ -86,6 +86,7 @@ namespace ModConflictDetector.ViewModel
                     // Edits in the tree are written back to the backing field directly, which
                     // bypasses the setter and so avoids rebuilding the tree from its own output.
                     _CfgText = (string)Conv.ConvertBack(CfgData, null, null, null);
+                    ChangesMade = true;
                     RaisePropertyChanged(() => CfgText);
                 };
             }
@@ -210,6 +211,8 @@ namespace ModConflictDetector.ViewModel
                 }
                 fs?.Close();
                 fs = null;
+                // The question has been answered, so clearing the path below does not ask again.
+                ChangesMade = false;
                 // Clearing the path runs SetCfgFile, which closes the stream and loads nothing for
                 // an empty path.
                 CfgFile = string.Empty;
@@ -248,7 +251,7 @@ namespace ModConflictDetector.ViewModel
                 fs = null;
                 if (!string.IsNullOrWhiteSpace(value))
                 {
-                    fs = new System.IO.FileStream(value, FileMode.Open, FileAccess.ReadWrite);
+                    fs = new System.IO.FileStream(value, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
                     StreamReader reader = new System.IO.StreamReader(fs);
                     CfgText = reader.ReadToEnd();
                     // A freshly loaded file counts as unchanged, which undoes the flag the CfgText
@@ -317,10 +320,11 @@ namespace ModConflictDetector.ViewModel
                     streamWriter.Write(CfgText);
                     streamWriter.Flush();
                 }
+                // Cleared first, so reopening the saved file below does not ask to save again.
+                ChangesMade = false;
                 // Assigning the path reopens the saved file, so the next save writes through
                 // the stream.
                 CfgFile = saveFileDialog.FileName;
-                ChangesMade = false;
             }
         }
     }

@@ -107,7 +107,7 @@ namespace ModConflictDetector.ViewModel
 
         /// <summary>
         /// Shows the busy indicator for the whole scan by sending "LoadTrue" before it and
-        /// "LoadFalse" after. If the scan throws, "LoadFalse" is not sent.
+        /// "LoadFalse" after, also when the scan throws.
         /// </summary>
         private async Task LoadGameFile()
         {
@@ -116,36 +116,41 @@ namespace ModConflictDetector.ViewModel
             var task = DispatcherHelper.RunAsync(async () =>
             {
                 Messenger.Default.Send(new NotificationMessage("LoadTrue"));
-
-                if (AppSettings.Default.IsGameLoad)
+                try
                 {
-                    // With no saved folder, the user is asked for one. A reply that is not an
-                    // existing directory turns IsGameLoad off, so later loads report the error
-                    // instead of asking again.
-                    if (string.IsNullOrWhiteSpace(AppSettings.Default.GameDir))
+                    if (AppSettings.Default.IsGameLoad)
                     {
-                        var dir = await Messenger.Default.SendAsync<NotificationMessage<object>, object>(new NotificationMessage<object>(null, "GetGameDir")) as string;
-
-                        if (dir != null && Directory.Exists(dir))
+                        // With no saved folder, the user is asked for one. A reply that is not an
+                        // existing directory turns IsGameLoad off, so later loads report the error
+                        // instead of asking again.
+                        if (string.IsNullOrWhiteSpace(AppSettings.Default.GameDir))
                         {
-                            AppSettings.Default.GameDir = dir;
-                            App.GameFile = await ModAnalyzer.GetScanGameDirAsync(AppSettings.Default.GameDir);
+                            var dir = await Messenger.Default.SendAsync<NotificationMessage<object>, object>(new NotificationMessage<object>(null, "GetGameDir")) as string;
+
+                            if (dir != null && Directory.Exists(dir))
+                            {
+                                AppSettings.Default.GameDir = dir;
+                                App.GameFile = await ModAnalyzer.GetScanGameDirAsync(AppSettings.Default.GameDir);
+                            }
+                            else
+                            {
+                                AppSettings.Default.IsGameLoad = false;
+                            }
                         }
                         else
                         {
-                            AppSettings.Default.IsGameLoad = false;
+                            App.GameFile = await ModAnalyzer.GetScanGameDirAsync(AppSettings.Default.GameDir);
                         }
                     }
                     else
                     {
-                        App.GameFile = await ModAnalyzer.GetScanGameDirAsync(AppSettings.Default.GameDir);
+                        ErrorManager.SendError(ErrorMessageEnum.GetGameFile);
                     }
                 }
-                else
+                finally
                 {
-                    ErrorManager.SendError(ErrorMessageEnum.GetGameFile);
+                    Messenger.Default.Send(new NotificationMessage("LoadFalse"));
                 }
-                Messenger.Default.Send(new NotificationMessage("LoadFalse"));
 
             });
 

@@ -43,7 +43,7 @@ namespace ModConflictDetector.ViewModel
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
             // The command is enabled only while the analysis status is Ready or
             // RequiresFileAnalysis. It is disabled in every other state.
-            return Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready && Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.RequiresFileAnalysis ? false : true;
+            return Files?.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready && Files?.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.RequiresFileAnalysis ? false : true;
         }
 
         private void ToVirtualStorageAction(IEnumerable SelectedFiles)
@@ -80,7 +80,7 @@ namespace ModConflictDetector.ViewModel
         private bool DisabledFileCommandExecude(IEnumerable SelectedFiles)
         {
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
-            if (Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
+            if (Files?.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
             // The command is enabled only if at least one selected file is neither disabled nor a
             // game file. Game files are never disabled.
             if (FilesList.Where(x => x.SimsMod.TypeISimsMod != TypeISimsModEnum.Disabled && !x.IsGameFile).Count() == 0) return false;
@@ -104,7 +104,7 @@ namespace ModConflictDetector.ViewModel
         private bool ActivationFileCommandExecude(IEnumerable SelectedFiles)
         {
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
-            if (Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
+            if (Files?.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
             if (FilesList.Where(x => x.SimsMod.TypeISimsMod == TypeISimsModEnum.Disabled).Count() == 0) return false;
             return true;
         }
@@ -132,7 +132,7 @@ namespace ModConflictDetector.ViewModel
         private bool OpenFileCommandExecude(IEnumerable SelectedFiles)
         {
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
-            // Exactly one file must be selected. CAS editor files are allowed even when read-only,
+            // Exactly one file must be selected. Resource.cfg files are allowed even when read-only,
             // and all other files must be writable.
             return FilesList.Count == 1 && (FilesList[0].SimsMod.Categories == (int)OtherCategoriesEnum.Cfg || !FilesList[0].IsReadOnly);
         }
@@ -178,7 +178,7 @@ namespace ModConflictDetector.ViewModel
         private bool DeleteFileCommandExecude(IEnumerable SelectedFiles)
         {
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
-            if (Files.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
+            if (Files?.StatusAnalysis != ModConflictDetector.Model.Analyzer.StatusAnalysis.Ready) return false;
             // The command is disabled when every selected file is a game file. An empty selection
             // counts as well, since 0 equals 0.
             if (FilesList.Where(x => x.IsGameFile).Count() == FilesList.Count) return false;
@@ -387,7 +387,12 @@ namespace ModConflictDetector.ViewModel
         {
             // From Pause the same command resumes the scan instead of starting a new analysis.
             if (Files.Status == ModConflictDetector.Model.Analyzer.Status.Pause) Files.Resume();
-            else StartAnalysisAsync();
+            else
+            {
+                // After a stop, Resume clears Canceled, so the analysis of the loaded files runs again.
+                if (Files.Status == ModConflictDetector.Model.Analyzer.Status.Canceled) Files.Resume();
+                StartAnalysisAsync();
+            }
         }
 
         private async void StartAnalysisAsync()
@@ -493,7 +498,7 @@ namespace ModConflictDetector.ViewModel
                 // come from the tree nodes added when the scan types arrive.
                 if (SelectedItem.Path == "*") FilterManagerList.Add(x => ((ModInfo)x).IsGameFile == false);
                 else if (SelectedItem.Path == "Game") FilterManagerList.Add(x => ((ModInfo)x).IsGameFile == true);
-                else if (SelectedItem.ShowAll) FilterManagerList.Add(x => ((ModInfo)x).SimsMod.AboutFile.DirectoryName.Contains(SelectedItem?.Path));
+                else if (SelectedItem.ShowAll) FilterManagerList.Add(x => (((ModInfo)x).SimsMod.AboutFile.DirectoryName + Path.DirectorySeparatorChar).StartsWith(SelectedItem?.Path.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.CurrentCultureIgnoreCase));
                 else FilterManagerList.Add(x => ((ModInfo)x).SimsMod.AboutFile.DirectoryName.Equals(SelectedItem?.Path, StringComparison.CurrentCultureIgnoreCase));
             }
             FilterManager = FilterManagerList;
@@ -513,7 +518,7 @@ namespace ModConflictDetector.ViewModel
         /// This returns the first node with IsSelected in the traversal, or null when none is
         /// selected.
         /// </summary>
-        public FolderTreeFilter SelectedItem => TopLevelItems.Traverse(item => item.Children)
+        public FolderTreeFilter SelectedItem => TopLevelItems?.Traverse(item => item.Children)
             .FirstOrDefault(m => m.IsSelected);
 
         private PropertyChangedEventHandler _propertyChangedHandler;

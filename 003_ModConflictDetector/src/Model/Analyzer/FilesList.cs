@@ -106,10 +106,7 @@ namespace ModConflictDetector.Model.Analyzer
 
         public void LoadResourse(ModInfo item)
         {
-            if (SimsModFiles.ContainsKey(item.SimsMod.Categories))
-                SimsModFiles[item.SimsMod.Categories].Add(item);
-            else
-                SimsModFiles[item.SimsMod.Categories] = new ConcurrentBag<ModInfo>() { item };
+            SimsModFiles.GetOrAdd(item.SimsMod.Categories, x => new ConcurrentBag<ModInfo>()).Add(item);
 
             // Only readable The Sims 4 packages have their resources indexed. Every file is still
             // grouped by category above.
@@ -123,10 +120,7 @@ namespace ModConflictDetector.Model.Analyzer
                 for (int i1 = 0; i1 < mainres.Count; i1++)
                 {
                     var Resource = mainres[i1];
-                    if (Resources.ContainsKey(Resource.Type)) 
-                        Resources[Resource.Type].Add(new ResourceInfo() { File = CurrentFile, Resource = Resource });
-                    else
-                        Resources[Resource.Type] = new ConcurrentBag<ResourceInfo>() { new ResourceInfo() { File = CurrentFile, Resource = Resource } };
+                    Resources.GetOrAdd(Resource.Type, x => new ConcurrentBag<ResourceInfo>()).Add(new ResourceInfo() { File = CurrentFile, Resource = Resource });
                 }
             }
         }
@@ -159,8 +153,8 @@ namespace ModConflictDetector.Model.Analyzer
                             // File contents are compared only when the lengths match.
                             if (File.CompareFiles(file.SimsMod.StreamFile, file2.SimsMod.StreamFile))
                             {
-                                file.FilesCopys.Add(file2);
-                                file2.FilesCopys.Add(file);
+                                lock (file.FilesCopys) file.FilesCopys.Add(file2);
+                                lock (file2.FilesCopys) file2.FilesCopys.Add(file);
                                 // The later file's own iteration may already have run, so it is
                                 // flagged here as well.
                                 file2.ConflictType |= ConflictTypeModEnum.Duplicates;
@@ -179,7 +173,8 @@ namespace ModConflictDetector.Model.Analyzer
             }
             CurrentFile = null;
             StatusAnalysis = StatusAnalysis.Ready;
-            Status = Status.NotStarted;
+            // A stop leaves Canceled, so the next stage is skipped.
+            if (Status != Status.Canceled) Status = Status.NotStarted;
         }
 
         public void ConflictSearch()
@@ -208,10 +203,7 @@ namespace ModConflictDetector.Model.Analyzer
                     {
                         ResourceInfo sourceres = source.ElementAt(i3);
                         ModInfo modinfo = sourceres.File;
-                        if (CurrentFile.FilesConflictsResource.ContainsKey(modinfo)) 
-                            CurrentFile.FilesConflictsResource[modinfo].Add(sourceres);
-                        else
-                            CurrentFile.FilesConflictsResource[modinfo] = new ConcurrentBag<ResourceInfo>() { sourceres };
+                        CurrentFile.FilesConflictsResource.GetOrAdd(modinfo, x => new ConcurrentBag<ResourceInfo>()).Add(sourceres);
                     }
 
                 });
@@ -233,7 +225,7 @@ namespace ModConflictDetector.Model.Analyzer
             });
             this.CurrentFile = null;
             StatusAnalysis = StatusAnalysis.Ready;
-            Status = Status.NotStarted;
+            if (Status != Status.Canceled) Status = Status.NotStarted;
         }
 
         internal async Task AddRangeAsync(FilesList gameFile)
@@ -259,10 +251,7 @@ namespace ModConflictDetector.Model.Analyzer
             Parallel.For(0, gameFile.Count, new ParallelOptions { MaxDegreeOfParallelism = numProcs }, 
             (i) => {
                 var item = gameFile.ElementAt(i);
-                if (SimsModFiles.ContainsKey(item.SimsMod.Categories))
-                    SimsModFiles[item.SimsMod.Categories].Add(item);
-                else
-                    SimsModFiles[item.SimsMod.Categories] = new ConcurrentBag<ModInfo>() { item };
+                SimsModFiles.GetOrAdd(item.SimsMod.Categories, x => new ConcurrentBag<ModInfo>()).Add(item);
                 // base.Add skips LoadResourse, because this file's resources were already merged
                 // above.
                 base.Add(item);

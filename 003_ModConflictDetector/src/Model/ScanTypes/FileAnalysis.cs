@@ -127,8 +127,9 @@ namespace ModConflictDetector.Model.ScanTypes
 
 
         /// <summary>
-        /// Returns the folder matches with File as the last entry. When no folder is scanned, the
-        /// result is just File. Example: three matches give four entries.
+        /// Returns the folder matches with File as the last entry, unless the folder already holds
+        /// it. When no folder is scanned, the result is just File. Example: three matches give four
+        /// entries.
         /// </summary>
         public string[] GetFiles()
         {
@@ -137,6 +138,7 @@ namespace ModConflictDetector.Model.ScanTypes
             {
                 result = System.IO.Directory.GetFiles(ScanFolder, SearchMask,
                     RecursiveSearch ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly);
+                if (Array.Exists(result, x => string.Equals(System.IO.Path.GetFullPath(x), System.IO.Path.GetFullPath(File), StringComparison.OrdinalIgnoreCase))) return result;
                 // Grows the array by one slot so File can be appended after the folder results.
                 Array.Resize(ref result, result.Length + 1);
             }
