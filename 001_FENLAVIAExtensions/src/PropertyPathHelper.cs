@@ -12,7 +12,8 @@ namespace FENLAVIA.Extensions
             foreach (var name in path.Split('.'))
             {
                 if (obj == null) return null;
-                // The most derived property of that name, as a binding takes it, where a subclass hides the base one.
+                // The most derived property of that name, as a binding takes it, where a subclass
+                // hides the base one.
                 PropertyInfo property = null;
                 for (var type = obj.GetType(); property == null && type != null; type = type.BaseType)
                     property = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
