@@ -135,6 +135,8 @@ namespace ModConflictDetector.Tests
                 again.SettingChanging += (s, e) => e.Cancel = e.SettingName == nameof(AppSettings.HomeDir);
                 again.HomeDir = "elsewhere";
                 Assert.Equal(dir.Path, again.HomeDir);
+                again.GameDir = null;
+                Assert.Null(JsonSettingsBase.OpenJsonSettings<AppSettings>(dir.Path, "Settings").GameDir);
                 again.Reset();
                 Assert.Equal(string.Empty, again.HomeDir);
                 Assert.True(again.IsGameLoad);

@@ -93,6 +93,7 @@ namespace FENLAVIA.Extensions.Controls
             
 
             this.Loaded += EDataGridLoaded;
+            this.Unloaded += EDataGridUnloaded;
             this.SelectionChanged += EDataGrid_SelectionChanged;
 
         }
@@ -135,6 +136,9 @@ namespace FENLAVIA.Extensions.Controls
                         DataPredicate[Column] = null;
                         //Ссылка на заголовок столбца.
                         DataGridColumnHeader ColumnHeader = this.GetColumnHeaderFromColumn(Column);
+                        // A column without a generated header gets no filter; a repeated load first drops the handlers it added before.
+                        if (ColumnHeader == null) return;
+                        if (DataColumn.TryGetValue(Column, out DataGridColumnHeader OldHeader)) RemoveValueChangedHandlers(Column, OldHeader);
                         //Добавление заголовка столбца.
                         DataColumn[Column] = ColumnHeader;
 
@@ -180,6 +184,27 @@ namespace FENLAVIA.Extensions.Controls
                 });
 
             }
+        }
+
+        /// <summary>
+        /// Событие выгрузки элемента: отпускает обработчики, которые добавила загрузка.
+        /// </summary>
+        private void EDataGridUnloaded(object sender, RoutedEventArgs e)
+        {
+            foreach (var item in DataColumn) RemoveValueChangedHandlers(item.Key, item.Value);
+        }
+
+        /// <summary>
+        /// Снимает обработчики изменений столбца и его заголовка.
+        /// </summary>
+        private void RemoveValueChangedHandlers(DataGridColumn Column, DataGridColumnHeader ColumnHeader)
+        {
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnExpansions.UniqueProperty, typeof(DataGridColumn)).RemoveValueChanged(Column, UniqueValueChanged);
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnExpansions.TypeDataGridColumnProperty, typeof(DataGridColumn)).RemoveValueChanged(Column, TypeDataGridColumnValueChanged);
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnExpansions.ConverterProperty, typeof(DataGridColumn)).RemoveValueChanged(Column, ConverterValueChanged);
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.SelectedItemsProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, SelectedItemsValueChanged);
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.SelectionTextProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, SelectionTexValueChanged);
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.IsOpenProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, IsOpenValueChanged);
         }
 
         /// <summary>
@@ -250,9 +275,10 @@ namespace FENLAVIA.Extensions.Controls
                         {
                             DataPredicate[Column] = (item) => {
                                 object Value = PropertyPathHelper.GetValue(item, binding.Path.Path);
-                                // Values are compared after conversion, because the picked values
-                                // come from the converted list built in LoadItemsSourceCB.
-                                Value = binding.Converter.Convert(Value, null, null, null);
+                                // Values are compared after conversion, with the list's parameter and
+                                // culture, because the picked values come from the converted list built
+                                // in LoadItemsSourceCB.
+                                Value = binding.Converter.Convert(Value, typeof(object), binding.ConverterParameter, binding.ConverterCulture);
                                 return si.Contains(Value);
                             };
                         }
@@ -342,9 +368,8 @@ namespace FENLAVIA.Extensions.Controls
                         });
 
                         DataGridColumnHeader ColumnHeader = DataColumn[Column];
-                        // OrderBy returns a new sequence and its result is discarded here, so the
-                        // bag keeps no order.
-                        filterlist.OrderBy((x) => x);
+                        // The value list is shown in order.
+                        var sortedlist = filterlist.OrderBy((x) => x).ToList();
 
                         Binding bd = new Binding();
                         // The column's converter is passed on, so the list shows values the same
@@ -352,7 +377,7 @@ namespace FENLAVIA.Extensions.Controls
                         bd.Converter = new FENLAVIA.Extensions.System.Windows.Data.ItemsSourceConverter<IValueConverter>(binding.Converter);
                         bd.ConverterCulture = binding.ConverterCulture;
                         bd.ConverterParameter = binding.ConverterParameter;
-                        bd.Source = filterlist;
+                        bd.Source = sortedlist;
 
                         await Dispatcher.BeginInvoke((Action)delegate
                         {
@@ -371,8 +396,9 @@ namespace FENLAVIA.Extensions.Controls
         private void ItemsSourceValueChanged(object sender, EventArgs e)
         {
             // The default view is shared by every control bound to the same source, so the filter
-            // applies to all of them.
+            // applies to all of them; a new view takes the filters at once.
             View = CollectionViewSource.GetDefaultView(this.ItemsSource);
+            UpdateFiltering();
         }
 
         /// <summary>
@@ -384,6 +410,9 @@ namespace FENLAVIA.Extensions.Controls
             DataGridColumnHeader Header = DataColumn[Column];
 
             Header.SetValue(DataGridColumnHeaderExpansions.TypeDataGridColumnProperty, DataGridColumnExpansions.GetTypeDataGridColumn(Column));
+            // A filter of the former type no longer applies; the handlers below see the new type and keep it.
+            DataPredicate[Column] = null;
+            UpdateFiltering();
             
             if (DataGridColumnExpansions.GetTypeDataGridColumn(Column) == TypeDataGridColumn.ComboBox ||
                 DataGridColumnExpansions.GetTypeDataGridColumn(Column) == TypeDataGridColumn.ComboBoxMultiSelect

@@ -16,6 +16,8 @@ namespace FENLAVIA.Extensions.Controls
         public ListMessages()
         {
             CommandBindings.Add(new CommandBinding(ApplicationCommands.Delete, (s, e) => RemoveMessage((UIMessage)e.Parameter)));
+            // Each control gets its own list; a collection in the metadata would be shared by all of them.
+            SetCurrentValue(MessagesProperty, new TrulyObservableCollection<UIMessage>());
         }
 
         #region Зависимые свойства
@@ -23,7 +25,7 @@ namespace FENLAVIA.Extensions.Controls
         /// Регистрация зависимого свойства.
         /// </summary>
         public static readonly DependencyProperty MessagesProperty =
-            DependencyProperty.Register("Messages", typeof(TrulyObservableCollection<UIMessage>), typeof(ListMessages), new PropertyMetadata(new TrulyObservableCollection<UIMessage>()));
+            DependencyProperty.Register("Messages", typeof(TrulyObservableCollection<UIMessage>), typeof(ListMessages), new PropertyMetadata(null));
 
         /// <summary>
         /// Получает или задает значение, указывающее список сообщений.

@@ -43,8 +43,8 @@ namespace FENLAVIA.Extensions.System.Settings
                     }
 
                     Properties[name].Value = value;
-                    // The stored type name follows the latest value, not the default.
-                    Properties[name].Type = value.GetType().AssemblyQualifiedName;
+                    // The stored type name follows the latest value, not the default; null has none.
+                    Properties[name].Type = value?.GetType().AssemblyQualifiedName;
                     PropertyChanged?.Invoke(this, new global::System.ComponentModel.PropertyChangedEventArgs(name));
                 }
             }
