@@ -368,8 +368,8 @@ namespace FENLAVIA.Extensions.Controls
                         });
 
                         DataGridColumnHeader ColumnHeader = DataColumn[Column];
-                        // The value list is shown in order.
-                        var sortedlist = filterlist.OrderBy((x) => x).ToList();
+                        // The value list is shown in the order of its text: a column may hold values of several enum types.
+                        var sortedlist = filterlist.OrderBy((x) => x?.ToString()).ToList();
 
                         Binding bd = new Binding();
                         // The column's converter is passed on, so the list shows values the same
