@@ -172,17 +172,22 @@ namespace PribeTo.SimsMods
     {
       string str = "";
 
+      // The subclasses declare no ToString, so object's is called: theirs would be this method again.
       if (this.TypeISimsMod == TypeISimsModEnum.Package)
       {
-        str += this.ToSimsModPackage().ToString();
+        str += ((object)this.ToSimsModPackage()).ToString();
       }
       else if (this.TypeISimsMod == TypeISimsModEnum.ScriptMod)
       {
-        str += this.ToSimsModScript().ToString();
+        str += ((object)this.ToSimsModScript()).ToString();
+      }
+      else if (this.TypeISimsMod == TypeISimsModEnum.Disabled)
+      {
+        str += ((object)this.ToSimsModDisabled()).ToString();
       }
       else
       {
-        str += this.ToSimsModOther().ToString();
+        str += ((object)this.ToSimsModOther()).ToString();
       }
 
       return str;
@@ -254,7 +259,7 @@ namespace PribeTo.SimsMods
 
     ~SimsModBase()
     {
-      this.Dispose();
+      this.Dispose(false);
     }
   }
 }

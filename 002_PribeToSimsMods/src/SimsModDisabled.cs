@@ -1,5 +1,6 @@
 using PribeTo.SimsMods.Enums;
 using System;
+using System.IO;
 
 namespace PribeTo.SimsMods
 {
@@ -20,7 +21,7 @@ namespace PribeTo.SimsMods
 
         public void UnDisabling()
         {
-            AboutFile.MoveTo(AboutFile.FullName.Replace(".disabled", String.Empty));
+            AboutFile.MoveTo(Path.ChangeExtension(AboutFile.FullName, null));
         }
 
         internal void Dispose() { }

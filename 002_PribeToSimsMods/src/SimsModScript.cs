@@ -43,8 +43,9 @@ namespace PribeTo.SimsMods
                     string target = Path.GetFullPath(dir + "\\" + archiveEntry.Key);
                     if (!target.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase)) continue;
                     using (var fw = new FileStream(target, FileMode.Create))
+                    using (var entryStream = archiveEntry.OpenEntryStream())
                     {
-                        archiveEntry.OpenEntryStream().CopyTo(fw);
+                        entryStream.CopyTo(fw);
                     }
                 }
             }

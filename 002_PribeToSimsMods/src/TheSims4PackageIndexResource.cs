@@ -97,7 +97,7 @@ namespace PribeTo.SimsMods
             bw.Write((u & 0x1) != 0 ? header[i++] : entry[j++]);
             bw.Write((u & 0x2) != 0 ? header[i++] : entry[j++]);
             bw.Write((u & 0x4) != 0 ? header[i++] : entry[j++]);
-            for (; i < header.Length - 1; i++) bw.Write(header[i]);
+            for (; i < header.Length; i++) bw.Write(header[i]);
             for (; j < entry.Length; j++) bw.Write(entry[j]);
 
             FileSizeCompressed = BitConverter.ToUInt32(IndexEntry, 28); // Уменьшенный размер файла

@@ -27,6 +27,11 @@ namespace ModConflictDetector.Tests
         /// </summary>
         public bool SameType { get; set; }
 
+        /// <summary>
+        /// Index flag bit 3: every entry has the first entry's Instance low word, held once after the Type.
+        /// </summary>
+        public bool SameInstanceLow { get; set; }
+
         public PackageWriter Add(uint type, uint group, ulong instance, byte[] data) =>
             AddStored(type, group, instance, data, data.Length, 0);
 
@@ -57,14 +62,16 @@ namespace ModConflictDetector.Tests
                     bw.Write(e.Stored);
                 }
                 long index = bw.BaseStream.Position;
-                bw.Write(SameType ? 1u : 0u);
+                bw.Write((SameType ? 1u : 0u) | (SameInstanceLow ? 8u : 0u));
                 if (SameType) bw.Write(entries[0].Type);
+                if (SameInstanceLow) bw.Write((uint)entries[0].Instance);
                 for (int i = 0; i < entries.Count; i++)
                 {
                     var e = entries[i];
                     if (!SameType) bw.Write(e.Type);
                     bw.Write(e.Group);
-                    bw.Write((uint)(e.Instance >> 32)); bw.Write((uint)e.Instance);
+                    bw.Write((uint)(e.Instance >> 32));
+                    if (!SameInstanceLow) bw.Write((uint)e.Instance);
                     bw.Write(positions[i] + extraOffset);
                     bw.Write((uint)e.Stored.Length | 0x80000000u);
                     bw.Write((uint)e.MemSize);

@@ -64,6 +64,18 @@ namespace ModConflictDetector.Tests
                     Assert.Equal("ABCDABCDABCDABCDABCDAB", Encoding.ASCII.GetString(Read(package.GetStreamResource(package.ResourceList[0]))));
                     Assert.Equal(Plain, Read(package.GetStreamResource(package.ResourceList[1])));
                 }
+
+                new PackageWriter { SameInstanceLow = true }
+                    .Add(0x00B2D882, 1, 0x500000007, Plain)
+                    .AddZlib(0x0333406C, 2, 0x600000007, Zipped)
+                    .Save(dir.File("low.package"));
+                using (var mod = SimsModBase.FileOpen(dir.File("low.package")))
+                {
+                    var package = mod.ToSimsModPackage();
+                    Assert.Equal(new[] { "0x00B2D882-0x00000001-0x0000000500000007", "0x0333406C-0x00000002-0x0000000600000007" },
+                        package.ResourceList.Select(r => r.ToString()));
+                    Assert.Equal(Zipped, Read(package.GetStreamResource(package.ResourceList[1])));
+                }
             }
         }
 
@@ -148,7 +160,8 @@ namespace ModConflictDetector.Tests
             {
                 File.WriteAllText(dir.File("Resource.cfg"), "Priority 500");
                 File.WriteAllText(dir.File("notes.txt"), "x");
-                new PackageWriter().Add(1, 2, 3, Plain).Save(dir.File("mod.package"));
+                Directory.CreateDirectory(dir.File("Old.disabled"));
+                new PackageWriter().Add(1, 2, 3, Plain).Save(dir.File("Old.disabled/mod.package"));
 
                 using (var mod = SimsModBase.FileOpen(dir.File("Resource.cfg")))
                 {
@@ -158,18 +171,19 @@ namespace ModConflictDetector.Tests
                 using (var mod = SimsModBase.FileOpen(dir.File("notes.txt")))
                     Assert.Equal(OtherCategoriesEnum.Unknown, mod.ToSimsModOther().Categories);
 
-                using (var mod = SimsModBase.FileOpen(dir.File("mod.package")))
+                using (var mod = SimsModBase.FileOpen(dir.File("Old.disabled/mod.package")))
                     mod.Disabling();
-                Assert.True(File.Exists(dir.File("mod.package.disabled")));
-                Assert.False(File.Exists(dir.File("mod.package")));
+                Assert.True(File.Exists(dir.File("Old.disabled/mod.package.disabled")));
+                Assert.False(File.Exists(dir.File("Old.disabled/mod.package")));
 
-                using (var mod = SimsModBase.FileOpen(dir.File("mod.package.disabled")))
+                using (var mod = SimsModBase.FileOpen(dir.File("Old.disabled/mod.package.disabled")))
                 {
                     Assert.Equal(TypeISimsModEnum.Disabled, mod.TypeISimsMod);
+                    Assert.NotEmpty(mod.ToString());
                     mod.ToSimsModDisabled().UnDisabling();
                 }
-                Assert.True(File.Exists(dir.File("mod.package")));
-                Assert.False(File.Exists(dir.File("mod.package.disabled")));
+                Assert.True(File.Exists(dir.File("Old.disabled/mod.package")));
+                Assert.False(File.Exists(dir.File("Old.disabled/mod.package.disabled")));
             }
         }
 
