@@ -34,6 +34,9 @@ namespace ModConflictDetector.Tests
                 new PackageWriter().Add(0x034AEECB, 5, 9, Data("game part")).Save(dir.File("game/g.package"));
 
                 var files = new FilesList();
+                // With two listeners every setter must still work.
+                files.PropertyChanged += (s, e) => { };
+                files.PropertyChanged += (s, e) => { };
                 var mods = new[] { "a.package", "a copy.package", "b.package", "e.package", "f.package" }
                     .ToDictionary(x => x, x => new ModInfo(dir.File(x), false));
                 foreach (var mod in mods.Values) files.Add(mod);

@@ -11,8 +11,7 @@ namespace AsyncMvvmMessenger
         where TMessage : MessageBase
     {
         /// <summary>
-        /// Completes only once; a second SetResult or SetException throws
-        /// InvalidOperationException.
+        /// Completes only once; when several receivers answer, the first answer counts.
         /// </summary>
         readonly TaskCompletionSource<object> source = new TaskCompletionSource<object>();
 
@@ -30,12 +29,12 @@ namespace AsyncMvvmMessenger
 
         public void SetResult(object result)
         {
-            source.SetResult(result);
+            source.TrySetResult(result);
         }
 
         public void SetException(Exception ex)
         {
-            source.SetException(ex);
+            source.TrySetException(ex);
         }
     }
 }

@@ -228,8 +228,9 @@ namespace ModConflictDetector.Network
         {
             // Only adapters with both a MAC and a PnP id are considered; the first one whose PnP
             // id contains "PCI\" wins, which passes over adapters whose id lacks that prefix.
-            var query = new ManagementObjectSearcher("Select MACAddress,PNPDeviceID FROM Win32_NetworkAdapter WHERE MACAddress IS NOT NULL AND PNPDeviceID IS NOT NULL");
-            foreach (ManagementObject result in query.Get())
+            using (var query = new ManagementObjectSearcher("Select MACAddress,PNPDeviceID FROM Win32_NetworkAdapter WHERE MACAddress IS NOT NULL AND PNPDeviceID IS NOT NULL"))
+            using (var results = query.Get())
+            foreach (ManagementObject result in results)
                 if (result["PNPDeviceID"].ToString().Contains("PCI\\"))
                     return result["MACAddress"].ToString().Replace(":", string.Empty);
             // An empty string means no matching adapter, and is still sent as MACID by

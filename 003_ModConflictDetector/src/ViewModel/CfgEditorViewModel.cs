@@ -31,10 +31,11 @@ namespace ModConflictDetector.ViewModel
                 var uri = new Uri("Resources\\data\\Resource.cfg", UriKind.Relative);
                 var resourceInfo = System.Windows.Application.GetResourceStream(uri);
 
-                StreamReader reader = new StreamReader(resourceInfo.Stream);
-
-                var text = reader.ReadToEnd();
-                return text;
+                using (StreamReader reader = new StreamReader(resourceInfo.Stream))
+                {
+                    var text = reader.ReadToEnd();
+                    return text;
+                }
             }
         }
         /// <summary>

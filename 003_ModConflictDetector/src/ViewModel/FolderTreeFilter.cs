@@ -62,7 +62,9 @@ namespace ModConflictDetector.ViewModel
 
             if (issub)
             {
-                var subDirLst = resultDirInfo.GetDirectories();
+                // A folder that cannot be read is shown without subfolders.
+                DirectoryInfo[] subDirLst;
+                try { subDirLst = resultDirInfo.GetDirectories(); } catch (System.UnauthorizedAccessException) { subDirLst = new DirectoryInfo[0]; }
                 if (subDirLst.Length != 0)
                 {
                     // The "*" entry stands for this folder itself with ShowAll set; it is built
@@ -71,7 +73,7 @@ namespace ModConflictDetector.ViewModel
                     for (int i = 0; i < subDirLst.Length; i++)
                     {
                         // The one-argument constructor recurses with issub true, so deep folder
-                        // trees are read in full and an unreadable folder throws.
+                        // trees are read in full.
                         Children.Add(new FolderTreeFilter(subDirLst[i].FullName));
                     }
                 }

@@ -55,13 +55,12 @@ namespace ModConflictDetector.ViewModel
                 if (Directory.Exists(AppSettings.Default.HomeDir))
                 {
                     var files = Directory.GetFiles(AppSettings.Default.HomeDir, "*.disable", SearchOption.AllDirectories);
-                    // File.Move throws if a file with the new name already exists. Parallel.For
-                    // wraps that in an AggregateException, which ends this handler before the scan
-                    // runs.
+                    // Only the file's own extension changes; a file whose new name is taken stays as it is.
                     Parallel.For(0, files.Length, i =>
                     {
                         var file = files[i];
-                        File.Move(file, file.Replace(".disable", ".disabled"));
+                        var target = Path.ChangeExtension(file, ".disabled");
+                        if (!File.Exists(target)) File.Move(file, target);
                     });
                 }
             }
@@ -100,6 +99,8 @@ namespace ModConflictDetector.ViewModel
                 {
                     Application.Current.Restart();
                 }
+                // Either way this instance closes, so it scans nothing.
+                return;
             }
 
             await LoadGameFile();
@@ -112,8 +113,8 @@ namespace ModConflictDetector.ViewModel
         private async Task LoadGameFile()
         {
             // Runs on the UI dispatcher, so the message handlers and settings changes happen on
-            // the UI thread.
-            var task = DispatcherHelper.RunAsync(async () =>
+            // the UI thread; the task ends when the whole scan has ended.
+            var task = DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
             {
                 Messenger.Default.Send(new NotificationMessage("LoadTrue"));
                 try
@@ -152,7 +153,7 @@ namespace ModConflictDetector.ViewModel
                     Messenger.Default.Send(new NotificationMessage("LoadFalse"));
                 }
 
-            });
+            }).Task.Unwrap();
 
             await task;
             task.Wait();

@@ -55,11 +55,13 @@ namespace ModConflictDetector.ViewModel
                 // made and the original is deleted. The GUID names the entry in every dictionary
                 // and also names the linked file in the store.
                 var GUID2 = Guid.NewGuid().ToString();
-                var ico = FileSystem.GetIconFromFile(item.SimsMod.AboutFile.FullName, IconSize.Large).ToBitmap();
+                System.Drawing.Bitmap ico;
+                using (var icon = FileSystem.GetIconFromFile(item.SimsMod.AboutFile.FullName, IconSize.Large)) ico = icon.ToBitmap();
 
                 VirtualStorageData.Default.MoveDateFilesInformation[GUID2] = DateTime.Now;
                 VirtualStorageData.Default.NameFilesInformation[GUID2] = item.SimsMod.AboutFile.FullName;
                 VirtualStorageData.Default.IconFilesInformation[GUID2] = ico.ToStringArray();
+                ico.Dispose();
                 VirtualStorageData.Default.FilesInformation.Add(GUID2);
                 VirtualStorageData.Default.Save();
                 // The hard link keeps the file's data reachable under the GUID name, so deleting
@@ -153,7 +155,7 @@ namespace ModConflictDetector.ViewModel
                 }
                 else Item.StartFile();
             }
-            if (!FilesList[0].IsReadOnly) Item.StartFile();
+            else if (!FilesList[0].IsReadOnly) Item.StartFile();
         }
 
         #endregion ICommand OpenFileCommand
@@ -451,7 +453,7 @@ namespace ModConflictDetector.ViewModel
         {
             // Both actions run in parallel. The first is an async lambda, so Parallel.Invoke
             // returns once that lambda reaches its first await. The rest of it continues after
-            // that.
+            // that. The tree is built under TreeLock, so FilterUpdate never walks it half built.
             Parallel.Invoke(async () =>
              {
                  CurrentScanTypes = obj;
@@ -472,36 +474,44 @@ namespace ModConflictDetector.ViewModel
                  }
              }, () =>
              {
-                 TopLevelItems = new ObservableCollection<FolderTreeFilter>();
-                 // The handlers are created before the root is added. This way
-                 // items_CollectionChanged subscribes the whole new tree through recursion.
-                 _propertyChangedHandler = new PropertyChangedEventHandler(item_PropertyChanged);
-                 _collectionChangedhandler = new System.Collections.Specialized.NotifyCollectionChangedEventHandler(items_CollectionChanged);
-                 TopLevelItems.CollectionChanged += _collectionChangedhandler;
-                 TopLevelItems.Add(obj.GetTree());
-                  // экспериментальный,фильтр игровых файлов.
-                  if (obj.IsScanGame == true) TopLevelItems.Add(FolderTreeFilter.GetVirtual("Game"));
-                 // Selecting a node raises IsSelected, which reaches item_PropertyChanged and
-                 // rebuilds the filter. The first child folder is preferred, and the root is used
-                 // when there are no children.
-                 if (TopLevelItems[0].Children.Count > 0) TopLevelItems[0].Children[0].IsSelected = true;
-                 else TopLevelItems[0].IsSelected = true;
+                 lock (TreeLock)
+                 {
+                     TopLevelItems = new ObservableCollection<FolderTreeFilter>();
+                     // The handlers are created before the root is added. This way
+                     // items_CollectionChanged subscribes the whole new tree through recursion.
+                     _propertyChangedHandler = new PropertyChangedEventHandler(item_PropertyChanged);
+                     _collectionChangedhandler = new System.Collections.Specialized.NotifyCollectionChangedEventHandler(items_CollectionChanged);
+                     TopLevelItems.CollectionChanged += _collectionChangedhandler;
+                     TopLevelItems.Add(obj.GetTree());
+                      // экспериментальный,фильтр игровых файлов.
+                      if (obj.IsScanGame == true) TopLevelItems.Add(FolderTreeFilter.GetVirtual("Game"));
+                     // Selecting a node raises IsSelected, which reaches item_PropertyChanged and
+                     // rebuilds the filter. The first child folder is preferred, and the root is used
+                     // when there are no children.
+                     if (TopLevelItems[0].Children.Count > 0) TopLevelItems[0].Children[0].IsSelected = true;
+                     else TopLevelItems[0].IsSelected = true;
+                 }
              });
         }
 
+        private readonly object TreeLock = new object();
+
         private void FilterUpdate()
         {
-            var FilterManagerList = new MultiPredicate<object>();
-            if (SelectedItem != null)
+            lock (TreeLock)
             {
-                // "*" shows every non-game file and "Game" shows only game files. These two paths
-                // come from the tree nodes added when the scan types arrive.
-                if (SelectedItem.Path == "*") FilterManagerList.Add(x => ((ModInfo)x).IsGameFile == false);
-                else if (SelectedItem.Path == "Game") FilterManagerList.Add(x => ((ModInfo)x).IsGameFile == true);
-                else if (SelectedItem.ShowAll) FilterManagerList.Add(x => (((ModInfo)x).SimsMod.AboutFile.DirectoryName + Path.DirectorySeparatorChar).StartsWith(SelectedItem?.Path.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.CurrentCultureIgnoreCase));
-                else FilterManagerList.Add(x => ((ModInfo)x).SimsMod.AboutFile.DirectoryName.Equals(SelectedItem?.Path, StringComparison.CurrentCultureIgnoreCase));
+                var FilterManagerList = new MultiPredicate<object>();
+                if (SelectedItem != null)
+                {
+                    // "*" shows every non-game file and "Game" shows only game files. These two paths
+                    // come from the tree nodes added when the scan types arrive.
+                    if (SelectedItem.Path == "*") FilterManagerList.Add(x => ((ModInfo)x).IsGameFile == false);
+                    else if (SelectedItem.Path == "Game") FilterManagerList.Add(x => ((ModInfo)x).IsGameFile == true);
+                    else if (SelectedItem.ShowAll) FilterManagerList.Add(x => (((ModInfo)x).SimsMod.AboutFile.DirectoryName + Path.DirectorySeparatorChar).StartsWith(SelectedItem?.Path.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.CurrentCultureIgnoreCase));
+                    else FilterManagerList.Add(x => ((ModInfo)x).SimsMod.AboutFile.DirectoryName.Equals(SelectedItem?.Path, StringComparison.CurrentCultureIgnoreCase));
+                }
+                FilterManager = FilterManagerList;
             }
-            FilterManager = FilterManagerList;
         }
 
         #region Карта фильтра папок.

@@ -78,9 +78,9 @@ namespace ModConflictDetector.ViewModel
         /// </summary>
         BitmapImage ToBitmapImage(string data)
         {
-            var bitmap = new MemoryStream(Convert.FromBase64String(data));
-            var img = Image.FromStream((Stream)bitmap);
-            return ((Bitmap)img).BitmapToImageSource();
+            using (var bitmap = new MemoryStream(Convert.FromBase64String(data)))
+            using (var img = Image.FromStream((Stream)bitmap))
+                return ((Bitmap)img).BitmapToImageSource();
         }
     }
 }

@@ -86,7 +86,8 @@ namespace ModConflictDetector.Model.Analyzer
 
                     }
                 });
-                StatusAnalysis = StatusAnalysis.RequiresFileAnalysis;
+                // A file that failed to load leaves the Error state in view.
+                if (StatusAnalysis != StatusAnalysis.Error) StatusAnalysis = StatusAnalysis.RequiresFileAnalysis;
                 return result;
             });
             CurrentFile = null;
@@ -292,9 +293,8 @@ namespace ModConflictDetector.Model.Analyzer
         public event PropertyChangedEventHandler PropertyChanged;
         public void NotifyPropertyChanged(string PropertyName)
         {
-            // BeginInvoke raises the event on a pool thread, so parallel workers never wait for
-            // handlers.
-            PropertyChanged?.BeginInvoke(this, new PropertyChangedEventArgs(PropertyName), null, null);
+            // The event is raised on a pool thread, so parallel workers never wait for handlers.
+            Task.Run(() => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(PropertyName)));
         }
 
         #endregion

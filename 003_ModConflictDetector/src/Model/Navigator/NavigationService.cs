@@ -65,11 +65,11 @@ namespace ModConflictDetector.Model.Navigator
             var tcsNavigation = new TaskCompletionSource<bool>();
             GetFrame(async f =>
             {
-                f.Navigated+= (s, ee) =>
+                NavigatedEventHandler navigated = null;
+                f.Navigated += navigated = (s, ee) =>
                 {
-                    // The handler is never unsubscribed, so every later navigation on this frame
-                    // fires it again. Calling SetResult a second time would throw
-                    // InvalidOperationException.
+                    // Unsubscribed at once, so later navigations on this frame do not fire it again.
+                    f.Navigated -= navigated;
                     if (tcsNavigation.Task.IsCompleted) return;
 
                     tcsNavigation.SetResult(true);
@@ -107,8 +107,9 @@ namespace ModConflictDetector.Model.Navigator
 				f.Navigated +=	b;
                 f.Navigate(regdata[CurrentPageKey = pageKey], parameter);
             });
-			// Blocks the calling thread until Navigated has fired for this navigation.
-			signal.Wait();
+			// Blocks the calling thread until Navigated has fired for this navigation. The UI thread
+			// raises Navigated itself, so it returns at once there instead of waiting for ever.
+			if (!DispatcherHelper.UIDispatcher.CheckAccess()) signal.Wait();
         }
 
         /// <summary>

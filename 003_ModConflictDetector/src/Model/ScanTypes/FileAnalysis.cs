@@ -21,6 +21,7 @@ namespace ModConflictDetector.Model.ScanTypes
         /// Defaults to scanning the game only when game files are already loaded.
         /// </summary>
         private bool _IsScanGame = App.GameFile != null;
+        private int _IsScanGameRequest;
         public bool IsScanGame
         {
             get { return _IsScanGame; }
@@ -39,6 +40,8 @@ namespace ModConflictDetector.Model.ScanTypes
         /// </summary>
         public async void LoadIsScanGame(bool value)
         {
+            // A newer choice made while the game data loads wins over this one.
+            var request = ++_IsScanGameRequest;
             if (value && App.GameFile is null && AppSettings.Default.IsGameLoad)
             {
                 value = await Task.Run(() =>
@@ -49,6 +52,7 @@ namespace ModConflictDetector.Model.ScanTypes
                 });
 
             }
+            if (request != _IsScanGameRequest) return;
             value &= AppSettings.Default.IsGameLoad;
             if (value) HelpManager.SendHelp(HelpManager.FlagKeys.HelpScanGameS);
             _IsScanGame = value;

@@ -22,6 +22,7 @@ namespace ModConflictDetector.Model.ScanTypes
 
         #region Property
         private bool _IsScanGame = App.GameFile != null;
+        private int _IsScanGameRequest;
         public bool IsScanGame
         {
             get { return _IsScanGame; }
@@ -37,6 +38,8 @@ namespace ModConflictDetector.Model.ScanTypes
         /// </summary>
         public async void LoadIsScanGame(bool value)
         {
+            // A newer choice made while the game data loads wins over this one.
+            var request = ++_IsScanGameRequest;
             if (value && App.GameFile is null && AppSettings.Default.IsGameLoad)
             {
                 value = await Task.Run(() =>
@@ -47,6 +50,7 @@ namespace ModConflictDetector.Model.ScanTypes
                 });
 
             }
+            if (request != _IsScanGameRequest) return;
             value &= AppSettings.Default.IsGameLoad;
             if (value) HelpManager.SendHelp(HelpManager.FlagKeys.HelpScanGameS);
             _IsScanGame = value;
