@@ -410,7 +410,7 @@ namespace FENLAVIA.Extensions.Controls
             DataGridColumnHeader Header = DataColumn[Column];
 
             Header.SetValue(DataGridColumnHeaderExpansions.TypeDataGridColumnProperty, DataGridColumnExpansions.GetTypeDataGridColumn(Column));
-            // A filter of the former type no longer applies; the handlers below see the new type and keep it.
+            // A filter of the former type no longer applies; the handlers that the lines below wake see the new type and would keep it.
             DataPredicate[Column] = null;
             UpdateFiltering();
             
