@@ -81,7 +81,7 @@ namespace ModConflictDetector
                 }
                 // One sign-in at start; a failed one leaves AuthorizeResult null, so no report is sent.
                 if (AppSettings.Default.StatisticsAndErrorReporting)
-                    AuthorizeResult = (await InternetСonnection.Authorization(InternetСonnection.GetMacAddress(), Assembly.GetExecutingAssembly().GetName().Version.ToString())).Result;
+                    AuthorizeResult = (await InternetConnection.Authorization(InternetConnection.GetMacAddress(), Assembly.GetExecutingAssembly().GetName().Version.ToString())).Result;
             }
             else
             {

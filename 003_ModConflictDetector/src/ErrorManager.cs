@@ -157,7 +157,7 @@ namespace ModConflictDetector
                 // Needs all three: the entry allows it, the user enabled reporting, and a user is
                 // authorized. The same text as the log file is sent.
                 if (Error.ReportToServer && AppSettings.Default.StatisticsAndErrorReporting && App.AuthorizeResult != null)
-                    await InternetСonnection.SendErrorReport(App.AuthorizeResult.IDUser, text, String.Empty);
+                    await InternetConnection.SendErrorReport(App.AuthorizeResult.IDUser, text, String.Empty);
 
             });
         }

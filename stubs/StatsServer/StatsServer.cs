@@ -1,5 +1,5 @@
 // Stand-in for the program's statistics server, which cannot be had here. It listens on 127.0.0.1 and answers
-// the three form posts that InternetСonnection (Network/ObjectConnect.cs) sends, in the JSON shape it reads:
+// the three form posts that InternetConnection (Network/ObjectConnect.cs) sends, in the JSON shape it reads:
 // method=аuthorization, method=сheckupdate (their first letters are Cyrillic, as the program sends them) and
 // method=errorreporting. Everything is kept in memory.
 // Start: mono StatsServer.exe <port> [newest version] [download URL] [update info]; Ctrl+C stops it.

@@ -15,7 +15,7 @@ namespace ModConflictDetector.Tests
             var empty = new MultiPredicate<object>();
             Assert.True(((Predicate<object>)empty)(3));
 
-            var filter = new MultiPredicate<object>(TypeСomparison.Сonjunction);
+            var filter = new MultiPredicate<object>(TypeComparison.Conjunction);
             filter.Add(x => (int)x > 2);
             var other = new MultiPredicate<object>();
             other.Add(x => (int)x % 2 == 0);

@@ -8,7 +8,7 @@ using Xunit;
 namespace ModConflictDetector.Tests
 {
     /// <summary>
-    /// InternetСonnection against the statistics server stand-in, started on a free local port.
+    /// InternetConnection against the statistics server stand-in, started on a free local port.
     /// </summary>
     public class NetworkTests : IDisposable
     {
@@ -40,7 +40,7 @@ namespace ModConflictDetector.Tests
         [Fact]
         public async Task CheckUpdateComparesWithTheNewestVersion()
         {
-            var older = await InternetСonnection.CheckUpdate("2.0.5.0");
+            var older = await InternetConnection.CheckUpdate("2.0.5.0");
             Assert.False(older.IsError);
             Assert.True(older.Result.IsNewVersion);
             Assert.Equal("2.1.0.0", older.Result.Version);
@@ -50,10 +50,10 @@ namespace ModConflictDetector.Tests
         [Fact]
         public async Task SignInAndErrorReportReachTheServer()
         {
-            var signIn = await InternetСonnection.Authorization("00AABBCCDDEE", "2.0.0.0");
+            var signIn = await InternetConnection.Authorization("00AABBCCDDEE", "2.0.0.0");
             Assert.False(signIn.IsError);
 
-            var report = await InternetСonnection.SendErrorReport(signIn.Result.IDUser, "error & text", "a=b");
+            var report = await InternetConnection.SendErrorReport(signIn.Result.IDUser, "error & text", "a=b");
             Assert.False(report.IsError);
             Assert.Equal("error & text", server.Reports[0]["TextError"]);
         }
@@ -63,9 +63,9 @@ namespace ModConflictDetector.Tests
         {
             server.Dispose();
             AppSettings.Default.ServerAddress = $"http://127.0.0.1:{FreePort()}/input.php";
-            var update = await InternetСonnection.CheckUpdate("1.0.0.0");
-            var signIn = await InternetСonnection.Authorization("00AABBCCDDEE", "1.0.0.0");
-            var report = await InternetСonnection.SendErrorReport(1, "text", string.Empty);
+            var update = await InternetConnection.CheckUpdate("1.0.0.0");
+            var signIn = await InternetConnection.Authorization("00AABBCCDDEE", "1.0.0.0");
+            var report = await InternetConnection.SendErrorReport(1, "text", string.Empty);
             Assert.True(update.IsError && signIn.IsError && report.IsError);
             Assert.Equal(new[] { -1, -1, -1 }, new[] { update.ConnectErrorResult.ErrorCode, signIn.ConnectErrorResult.ErrorCode, report.ConnectErrorResult.ErrorCode });
         }

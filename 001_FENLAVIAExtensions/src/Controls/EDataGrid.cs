@@ -457,7 +457,7 @@ namespace FENLAVIA.Extensions.Controls
             if (this.View != null)
             {
                 // Создание менеджера для фильтра в типизированном описании 
-                FENLAVIA.Extensions.System.MultiPredicate<Object> Filter = new Extensions.System.MultiPredicate<Object>(Extensions.System.TypeСomparison.Сonjunction);
+                FENLAVIA.Extensions.System.MultiPredicate<Object> Filter = new Extensions.System.MultiPredicate<Object>(Extensions.System.TypeComparison.Conjunction);
 
                 // Обходим коллекцию ключей, которые связаны со столбцами.
                 for (int i =0; i < DataPredicate.Count; i++)

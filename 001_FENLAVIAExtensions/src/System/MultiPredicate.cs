@@ -5,17 +5,17 @@ using System.Linq;
 namespace FENLAVIA.Extensions.System
 {
     /// <summary>
-    /// Набор условий фильтра, склеенных по TypeСomparison.
+    /// Набор условий фильтра, склеенных по TypeComparison.
     /// </summary>
     public class MultiPredicate<T>
     {
         private readonly List<Predicate<T>> Predicates = new List<Predicate<T>>();
 
-        private readonly TypeСomparison Comparison;
+        private readonly TypeComparison Comparison;
 
-        public MultiPredicate() : this(TypeСomparison.Сonjunction) { }
+        public MultiPredicate() : this(TypeComparison.Conjunction) { }
 
-        public MultiPredicate(TypeСomparison comparison)
+        public MultiPredicate(TypeComparison comparison)
         {
             Comparison = comparison;
         }
@@ -25,13 +25,13 @@ namespace FENLAVIA.Extensions.System
         public void AddRange(MultiPredicate<T> other) => Predicates.AddRange(other.Predicates);
 
         /// <summary>
-        /// Сonjunction: должны выполниться все условия; Disjunction: хотя бы одно.
+        /// Conjunction: должны выполниться все условия; Disjunction: хотя бы одно.
         /// Пустой набор пропускает все.
         /// </summary>
         public bool Invoke(T item)
         {
             if (Predicates.Count == 0) return true;
-            if (Comparison == TypeСomparison.Сonjunction) return Predicates.All(p => p(item));
+            if (Comparison == TypeComparison.Conjunction) return Predicates.All(p => p(item));
             return Predicates.Any(p => p(item));
         }
 

@@ -8,7 +8,7 @@ namespace PribeTo.SimsMods.Enums
         TS4 = 1,
         TS3 = 2,
         TS3New = 3,
-        TS4Сonvert = 4,
+        TS4Convert = 4,
         ErorPackage = 5,
         Indefined = 6
     }

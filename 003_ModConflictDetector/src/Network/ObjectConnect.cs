@@ -87,7 +87,7 @@ namespace ModConflictDetector.Network
     /// All three calls return a ConnectResult rather than throwing; any network, HTTP or JSON
     /// failure becomes IsError true with ErrorCode -1 and an empty message.
     /// </summary>
-    public static class InternetСonnection
+    public static class InternetConnection
     {
 
         /// <summary>

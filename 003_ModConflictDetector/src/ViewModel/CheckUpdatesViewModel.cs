@@ -106,7 +106,7 @@ namespace ModConflictDetector.ViewModel
             // The flag is raised before the await so a second check cannot start while the first
             // is pending.
             ValidationProgress = true;
-            var result = await InternetСonnection.CheckUpdate(SoftwareVersion);
+            var result = await InternetConnection.CheckUpdate(SoftwareVersion);
             // On error the previous UpdateResult is left in place, so an earlier result still
             // drives the download command.
             if (result.IsError)

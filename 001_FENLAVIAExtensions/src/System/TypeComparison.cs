@@ -3,12 +3,12 @@ namespace FENLAVIA.Extensions.System
     /// <summary>
     /// Тип склейки проверяемых символов
     /// </summary>
-    public enum TypeСomparison
+    public enum TypeComparison
     {
         /// <summary>
         /// Conjunction needs every character to match; Disjunction accepts three or more matches.
         /// </summary>
-        Сonjunction = 0,      //должны совпасть все символы
+        Conjunction = 0,      //должны совпасть все символы
         Disjunction = 1       //могут совпасть 3 и более
     }
 }
