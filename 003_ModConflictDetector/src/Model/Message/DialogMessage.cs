@@ -7,7 +7,7 @@ namespace ModConflictDetector.Model.Message
     /// Implements the <see cref="GalaSoft.MvvmLight.Messaging.MessageBase" />
     /// </summary>
     /// <seealso cref="GalaSoft.MvvmLight.Messaging.MessageBase" />
-    public class DialogMessage1<TContent> : MessageBase
+    public class DialogMessage<TContent> : MessageBase
     {
         /// <summary>
         /// Gets the content.
@@ -24,11 +24,11 @@ namespace ModConflictDetector.Model.Message
         { get; private set; }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="DialogMessage1{TContent}" /> class.
+        /// Initializes a new instance of the <see cref="DialogMessage{TContent}" /> class.
         /// </summary>
         /// <param name="nameDialog">Name of the dialog.</param>
         /// <param name="content">The content.</param>
-        public DialogMessage1(string nameDialog, TContent content)
+        public DialogMessage(string nameDialog, TContent content)
         {
             // Neither argument is checked, so a null name or null content is carried as given.
             this.Content = content;
