@@ -27,9 +27,9 @@ namespace PribeTo.SimsMods
         internal SimsModScript(string file) : base(file) // категория TS4Script
         {
             Archive = ArchiveFactory.Open(StreamFile);
-            var eaaa = Archive.Entries.ToList().ConvertAll(x => Path.GetExtension(x.Key));
-            if (eaaa.Contains(".package")) Categories = ScriptCategoriesEnum.RequiresExtraction;
-            else if (eaaa.Contains(".pyo") || eaaa.Contains(".py")) Categories = ScriptCategoriesEnum.NormalScript;
+            var extensions = Archive.Entries.ToList().ConvertAll(x => Path.GetExtension(x.Key));
+            if (extensions.Contains(".package")) Categories = ScriptCategoriesEnum.RequiresExtraction;
+            else if (extensions.Contains(".pyo") || extensions.Contains(".py")) Categories = ScriptCategoriesEnum.NormalScript;
             else Categories = ScriptCategoriesEnum.IncorrectContents;
         }
 

@@ -17,9 +17,9 @@ namespace PribeTo.SimsMods
         {
             if (!fh.IsInitialized() || fs == null) return; // Прерываем, если входные значения пусты
 
-            BinaryReader br082 = new BinaryReader(fs);  // Используем BinaryReader, чтобы читать указанный поток
+            BinaryReader br = new BinaryReader(fs);  // Используем BinaryReader, чтобы читать указанный поток
             fs.Position = (long)fh.IndexResourcePosition; // Устанавливаем указатель stream для чтения данных типов
-            IndexResourceType = br082.ReadUInt32(); // Считываем байты содержащие типы данных для заголовка ресурсов
+            IndexResourceType = br.ReadUInt32(); // Считываем байты содержащие типы данных для заголовка ресурсов
 
             // Создаем массив для инициализации данных заголовка ресурса
             int[] headerData = new int[HeaderSize];
@@ -28,12 +28,12 @@ namespace PribeTo.SimsMods
 
             headerData[0] = (int)IndexResourceType; // Присваиваем первому значению массива типы данных заголовка ресурса
 
-            for (int i = 1; i < headerData.Length; i++) headerData[i] = br082.ReadInt32(); // Считываем установленные данные заголовка ресурса
+            for (int i = 1; i < headerData.Length; i++) headerData[i] = br.ReadInt32(); // Считываем установленные данные заголовка ресурса
 
             for (int i = 0; i < fh.IndexResourceCount; ++i)
             {
                 for (int j = 0; j < entryData.Length; j++)   // Инициализация не установленных данных индекс ресурсов
-                    entryData[j] = br082.ReadInt32();   // Считываем не установленные данные ресурса
+                    entryData[j] = br.ReadInt32();   // Считываем не установленные данные ресурса
 
                 this.Add(new TheSims4PackageIndexResource(headerData, entryData)); // Добавляем в список индексации ресурсов данные
             }

@@ -114,7 +114,7 @@ namespace ModConflictDetector
             }
         };
 
-		private static object ibl = new object();
+		private static object logLock = new object();
 
 		/// <summary>
 		/// Fire-and-forget: every call writes a log file, even when screen and server reporting are
@@ -143,7 +143,7 @@ namespace ModConflictDetector
 
 				// Serializes naming and writing across calls, which Task.Run may run in parallel;
 				// System.Random is not thread-safe.
-				lock (ibl)
+				lock (logLock)
 				{
 					// The name is a timestamp to the second plus a random number 100–9999 as 16
 					// hex digits, e.g. 255 gives "0x00000000000000FF.log". An equal name

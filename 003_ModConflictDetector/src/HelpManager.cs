@@ -65,15 +65,15 @@ namespace ModConflictDetector
             if (AppSettings.Default.UseToolTip)
                 await Task.Run(() =>
                 {
-                    var Error = RegisteredHelp[Code];
-                    String txt = string.Format("{0}", Error.Text);
+                    var Help = RegisteredHelp[Code];
+                    String txt = string.Format("{0}", Help.Text);
                     // data fills the {0}, {1} placeholders of the translated text, e.g. "Found {0}
                     // mods" with "3" gives "Found 3 mods". Without data the text is used as is.
                     if (data.Length > 0)
                     {
                         txt = string.Format(txt, data);
                     }
-                    Messenger.Default.Send(new InformationMessageOnScreen(txt, Error.Rating, false));
+                    Messenger.Default.Send(new InformationMessageOnScreen(txt, Help.Rating, false));
                 });
         }
     }

@@ -164,7 +164,7 @@ namespace FENLAVIA.Extensions.Controls
                             );
                         DependencyPropertyDescriptor.FromProperty(
                                         DataGridColumnHeaderExpansions.SelectionTextProperty, typeof(DataGridColumnHeader)
-                            ).AddValueChanged(ColumnHeader, new EventHandler(SelectionTexValueChanged)
+                            ).AddValueChanged(ColumnHeader, new EventHandler(SelectionTextValueChanged)
                             );
 
                         DependencyPropertyDescriptor.FromProperty(
@@ -203,7 +203,7 @@ namespace FENLAVIA.Extensions.Controls
             DependencyPropertyDescriptor.FromProperty(DataGridColumnExpansions.TypeDataGridColumnProperty, typeof(DataGridColumn)).RemoveValueChanged(Column, TypeDataGridColumnValueChanged);
             DependencyPropertyDescriptor.FromProperty(DataGridColumnExpansions.ConverterProperty, typeof(DataGridColumn)).RemoveValueChanged(Column, ConverterValueChanged);
             DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.SelectedItemsProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, SelectedItemsValueChanged);
-            DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.SelectionTextProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, SelectionTexValueChanged);
+            DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.SelectionTextProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, SelectionTextValueChanged);
             DependencyPropertyDescriptor.FromProperty(DataGridColumnHeaderExpansions.IsOpenProperty, typeof(DataGridColumnHeader)).RemoveValueChanged(ColumnHeader, IsOpenValueChanged);
         }
 
@@ -296,7 +296,7 @@ namespace FENLAVIA.Extensions.Controls
         /// <summary>
         /// Событие изменения текста фильтра.
         /// </summary>
-        private async void SelectionTexValueChanged(object sender, EventArgs e)
+        private async void SelectionTextValueChanged(object sender, EventArgs e)
         {
             DataGridColumnHeader Header = sender as DataGridColumnHeader;
             DataGridColumn Column = Header.Column;

@@ -13,14 +13,14 @@ namespace FENLAVIA.Extensions.Controls
     {
         public ListView() : base()
         {
-            SelectionChanged += CustomDataGrid_SelectionChanged;
+            SelectionChanged += ListView_SelectionChanged;
         }
 
         /// <summary>
         /// Clearing first makes the new list always differ from the old value, so bindings are
         /// notified even if the same items stay selected.
         /// </summary>
-        private void CustomDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             SelectedItemsList = null;
             // ToList takes a snapshot, so later selection changes do not alter a list a binding

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.IO;
 using GalaSoft.MvvmLight;
-using NETLegacy = System.IO;
 using FENLAVIA.Extensions.Windows.Interfaces;
 
 namespace ModConflictDetector.ViewModel
@@ -45,31 +44,29 @@ namespace ModConflictDetector.ViewModel
         {
 
         }
-        public FolderTreeFilter(DirectoryInfo ditinfo, bool issub)
+        public FolderTreeFilter(DirectoryInfo dirInfo, bool issub)
         {
-            GetFolderTree(ditinfo, issub);
+            GetFolderTree(dirInfo, issub);
         }
         /// <summary>
         /// Only the immediate subdirectories are listed here; each child lists its own, so the
         /// whole tree is read eagerly.
         /// </summary>
-        private void GetFolderTree(DirectoryInfo ditinfo,bool issub)
+        private void GetFolderTree(DirectoryInfo dirInfo,bool issub)
         {
-            var resultDirInfo = ditinfo;
-
-            Name = resultDirInfo.Name;
-            Path = resultDirInfo.FullName;
+            Name = dirInfo.Name;
+            Path = dirInfo.FullName;
 
             if (issub)
             {
                 // A folder that cannot be read is shown without subfolders.
                 DirectoryInfo[] subDirLst;
-                try { subDirLst = resultDirInfo.GetDirectories(); } catch (System.UnauthorizedAccessException) { subDirLst = new DirectoryInfo[0]; }
+                try { subDirLst = dirInfo.GetDirectories(); } catch (System.UnauthorizedAccessException) { subDirLst = new DirectoryInfo[0]; }
                 if (subDirLst.Length != 0)
                 {
                     // The "*" entry stands for this folder itself with ShowAll set; it is built
                     // with issub false so it has no children of its own.
-                    Children.Add(new FolderTreeFilter(resultDirInfo, false) { Name = "*", ShowAll = true });
+                    Children.Add(new FolderTreeFilter(dirInfo, false) { Name = "*", ShowAll = true });
                     for (int i = 0; i < subDirLst.Length; i++)
                     {
                         // The one-argument constructor recurses with issub true, so deep folder
@@ -81,9 +78,9 @@ namespace ModConflictDetector.ViewModel
         }
 
 
-        public FolderTreeFilter(DirectoryInfo ditinfo)
+        public FolderTreeFilter(DirectoryInfo dirInfo)
         {
-            GetFolderTree(ditinfo, true);
+            GetFolderTree(dirInfo, true);
         }
     }
 }

@@ -54,19 +54,19 @@ namespace ModConflictDetector.ViewModel
                 // The file is recorded in VirtualStorageData and saved before the hard link is
                 // made and the original is deleted. The GUID names the entry in every dictionary
                 // and also names the linked file in the store.
-                var GUID2 = Guid.NewGuid().ToString();
+                var GUID = Guid.NewGuid().ToString();
                 System.Drawing.Bitmap ico;
                 using (var icon = FileSystem.GetIconFromFile(item.SimsMod.AboutFile.FullName, IconSize.Large)) ico = icon.ToBitmap();
 
-                VirtualStorageData.Default.MoveDateFilesInformation[GUID2] = DateTime.Now;
-                VirtualStorageData.Default.NameFilesInformation[GUID2] = item.SimsMod.AboutFile.FullName;
-                VirtualStorageData.Default.IconFilesInformation[GUID2] = ico.ToStringArray();
+                VirtualStorageData.Default.MoveDateFilesInformation[GUID] = DateTime.Now;
+                VirtualStorageData.Default.NameFilesInformation[GUID] = item.SimsMod.AboutFile.FullName;
+                VirtualStorageData.Default.IconFilesInformation[GUID] = ico.ToStringArray();
                 ico.Dispose();
-                VirtualStorageData.Default.FilesInformation.Add(GUID2);
+                VirtualStorageData.Default.FilesInformation.Add(GUID);
                 VirtualStorageData.Default.Save();
                 // The hard link keeps the file's data reachable under the GUID name, so deleting
                 // the original path on the next line does not lose the contents.
-                FileSystem.CreateHardLinkFile(item.SimsMod.AboutFile.FullName, SystemPaths.VirtualStoragePath + "\\" + GUID2);
+                FileSystem.CreateHardLinkFile(item.SimsMod.AboutFile.FullName, SystemPaths.VirtualStoragePath + "\\" + GUID);
                 System.IO.File.Delete(item.SimsMod.AboutFile.FullName);
             });
         }
@@ -143,8 +143,8 @@ namespace ModConflictDetector.ViewModel
         {
             var FilesList = SelectedFiles.Cast<ModInfo>().ToList();
             var Item = FilesList[0];
-            var L = Item.SimsMod.Categories;
-            if (L == (int)OtherCategoriesEnum.Cfg)
+            var Category = Item.SimsMod.Categories;
+            if (Category == (int)OtherCategoriesEnum.Cfg)
             {
                 if (AppSettings.Default.OpenBuiltCFGEditor)
                 {
@@ -299,55 +299,53 @@ namespace ModConflictDetector.ViewModel
                 {
                     if (item.Type == PackageTags.CASP)
                     {
-                        var ww = new CASPType(Package.GetStreamResource(item));
-                        BitmapImage tr = new BitmapImage();
+                        var casp = new CASPType(Package.GetStreamResource(item));
+                        BitmapImage image = new BitmapImage();
                         // CASP resources flagged as Package get no thumbnail lookup. They keep an
                         // uninitialised BitmapImage.
-                        if (!ww.ParameterFlags.HasFlag(ParmFlag.Package))
+                        if (!casp.ParameterFlags.HasFlag(ParmFlag.Package))
                         {
                             // The thumbnail is the first THUM resource whose Instance equals the
                             // CASP's Instance.
-                            var tw = Package.ResourceList.Find(x => PackageTags.THUM.Contains(x.Type) && x.Instance.Equals(item.Instance));
-                            if (tw != null)
+                            var thumbnail = Package.ResourceList.Find(x => PackageTags.THUM.Contains(x.Type) && x.Instance.Equals(item.Instance));
+                            if (thumbnail != null)
                             {
                                 try
                                 {
-                                    var s = Package.GetStreamResource(tw);
-                                    tr.BeginInit();
-                                    tr.StreamSource = s;
+                                    image.BeginInit();
+                                    image.StreamSource = Package.GetStreamResource(thumbnail);
                                     // With OnLoad the image is decoded at EndInit, so the stream
                                     // is not read later. Freeze lets the image be used on another
                                     // thread.
-                                    tr.CacheOption = BitmapCacheOption.OnLoad;
-                                    tr.EndInit();
-                                    tr.Freeze();
+                                    image.CacheOption = BitmapCacheOption.OnLoad;
+                                    image.EndInit();
+                                    image.Freeze();
                                 }
-                                catch (Exception e) { tr = null; }
+                                catch (Exception e) { image = null; }
                             }
                         }
-                        res.Add(new InfoResourse() { Name = ww.Name, Image = tr });
+                        res.Add(new InfoResourse() { Name = casp.Name, Image = image });
                     }
                     else if (item.Type == PackageTags.CWAL)
                     {
-                        var ww = new CWALType(Package.GetStreamResource(item));
-                        BitmapImage tr = new BitmapImage();
-                        var tw = Package.ResourceList.Find(x => PackageTags.THUM.Contains(x.Type) && x.Instance.Equals(item.Instance));
-                        if (tw != null)
+                        var cwal = new CWALType(Package.GetStreamResource(item));
+                        BitmapImage image = new BitmapImage();
+                        var thumbnail = Package.ResourceList.Find(x => PackageTags.THUM.Contains(x.Type) && x.Instance.Equals(item.Instance));
+                        if (thumbnail != null)
                         {
                             try
                             {
-                                var s = Package.GetStreamResource(tw);
-                                tr.BeginInit();
-                                tr.StreamSource = s;
-                                tr.CacheOption = BitmapCacheOption.OnLoad;
-                                tr.EndInit();
-                                tr.Freeze();
+                                image.BeginInit();
+                                image.StreamSource = Package.GetStreamResource(thumbnail);
+                                image.CacheOption = BitmapCacheOption.OnLoad;
+                                image.EndInit();
+                                image.Freeze();
                             }
-                            catch (Exception e) { tr = null; }
+                            catch (Exception e) { image = null; }
                         }
                         // CWAL entries are listed by their name hash as text, not by a readable
                         // name.
-                        res.Add(new InfoResourse() { Name = ww.NameHash.ToString(), Image = tr });
+                        res.Add(new InfoResourse() { Name = cwal.NameHash.ToString(), Image = image });
                     }
                 });
                 InfoResourse = new ObservableCollection<ModConflictDetector.Model.ResoursePackage.InfoResourse>(res);

@@ -78,8 +78,8 @@ namespace ModConflictDetector.ViewModel
         /// </summary>
         BitmapImage ToBitmapImage(string data)
         {
-            using (var bitmap = new MemoryStream(Convert.FromBase64String(data)))
-            using (var img = Image.FromStream((Stream)bitmap))
+            using (var stream = new MemoryStream(Convert.FromBase64String(data)))
+            using (var img = Image.FromStream(stream))
                 return ((Bitmap)img).BitmapToImageSource();
         }
     }
