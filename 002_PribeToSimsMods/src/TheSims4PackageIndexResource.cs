@@ -115,18 +115,7 @@ namespace PribeTo.SimsMods
 
         public new string ToString() // Возвращаем строку идентификации ресурса
         {
-            // Инициализация переменных необработанных данных ресурса
-            string resGroup;
-            string resType;
-            string resInst;
-
-            // Инициализация переменных необработанных данных ресурса
-            resGroup = Group.ToString("X8");
-            resType = Type.ToString("X8");
-            resInst = Instance.ToString("X16");
-
-            // Добавить отормленные строки ресурса
-            return "0x" + resType + "-0x" + resGroup + "-0x" + resInst;
+            return "0x" + Type.ToString("X8") + "-0x" + Group.ToString("X8") + "-0x" + Instance.ToString("X16");
         }
     }
 

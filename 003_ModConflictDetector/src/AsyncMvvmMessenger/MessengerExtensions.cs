@@ -25,11 +25,10 @@ namespace AsyncMvvmMessenger
         {
             var asyncMessage = new AsyncMessage<TMessage>(message);
             self.Send(asyncMessage);
-            var tResult = await asyncMessage.Task;
             // The handler's boxed result is cast here. A different type throws
             // InvalidCastException. A handler from the Task-only overloads returns null, which
             // throws for a value-type TResult.
-            return (TResult)tResult;
+            return (TResult)await asyncMessage.Task;
         }
 
         public static IDisposable RegisterAsyncMessage<TMessage>(this IMessenger self, object token, Func<TMessage, Task> callback)

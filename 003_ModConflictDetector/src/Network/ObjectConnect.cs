@@ -245,8 +245,7 @@ namespace ModConflictDetector.Network
         private static T GetResult<T>(Stream data)
         {
             var serializer = new DataContractJsonSerializer(typeof(T));
-            T result = (T)serializer.ReadObject(data);
-            return result;
+            return (T)serializer.ReadObject(data);
         }
     }
 }

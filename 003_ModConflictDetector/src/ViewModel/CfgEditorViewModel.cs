@@ -33,8 +33,7 @@ namespace ModConflictDetector.ViewModel
 
                 using (StreamReader reader = new StreamReader(resourceInfo.Stream))
                 {
-                    var text = reader.ReadToEnd();
-                    return text;
+                    return reader.ReadToEnd();
                 }
             }
         }

@@ -87,7 +87,7 @@ namespace ModConflictDetector.ViewModel
             var openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = true;
 
-            var l = AppSettings.Default.SearchMask.Cast<string>().ToArray();
+            var l = AppSettings.Default.SearchMask.ToArray();
 
             var list = new List<string>(l.Length * 2);
             for (var i = 0; i < l.Length; i++)

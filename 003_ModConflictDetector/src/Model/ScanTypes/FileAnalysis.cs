@@ -101,8 +101,7 @@ namespace ModConflictDetector.Model.ScanTypes
         {
             // This is a shallow copy, so the clone shares the PropertyChanged handlers and
             // reference fields.
-            FileAnalysis sm = this.MemberwiseClone() as FileAnalysis;
-            return sm as IScanTypes;
+            return (IScanTypes)this.MemberwiseClone();
         }
 
         private bool _Delay;

@@ -70,8 +70,7 @@ namespace ModConflictDetector.Model.ScanTypes
         {
             // This is a shallow copy, so the copy shares FileList with the original; adding a mod
             // to one shows in both.
-            FilesAnalysis sm = this.MemberwiseClone() as FilesAnalysis;
-            return sm as IScanTypes;
+            return (IScanTypes)this.MemberwiseClone();
         }
 
         private bool _Delay;
