@@ -28,9 +28,9 @@ namespace ModConflictDetector
 		/// </summary>
 		public static Dictionary<Int32, RegisteredError> RegisteredErrors = new Dictionary<Int32, RegisteredError>()
 		{
-			[0] = new RegisteredError
+			[ErrorMessageEnum.Program_error] = new RegisteredError
 			{
-				Code = 0,
+				Code = ErrorMessageEnum.Program_error,
 				LoadText = () => Translator.String("U20_Exception_0"),
 				Rating = TypesMessages.Warnings
 
@@ -42,9 +42,9 @@ namespace ModConflictDetector
 				ReportToScreen = false,
                 ReportToServer = false
 			},
-			[2] = new RegisteredError
+			[ErrorMessageEnum.Cannot_open_at_file] = new RegisteredError
 			{
-				Code = 2,
+				Code = ErrorMessageEnum.Cannot_open_at_file,
 				LoadText = () => Translator.String("U20_Exception_2"),
 				Rating = TypesMessages.Error,
                 ReportToServer = false
@@ -56,16 +56,16 @@ namespace ModConflictDetector
 				Rating = TypesMessages.Error,
                 ReportToServer = false
 			},
-            [4] = new RegisteredError
+            [ErrorMessageEnum.GetGameFile] = new RegisteredError
 			{
-				Code = 4,
+				Code = ErrorMessageEnum.GetGameFile,
 				LoadText = () => Translator.String("U20_Exception_3"),
 				Rating = TypesMessages.Warnings,
                 ReportToServer = false
 			},
-            [5] = new RegisteredError
+            [ErrorMessageEnum.No_confirmation_of_updates] = new RegisteredError
 			{
-				Code = 5,
+				Code = ErrorMessageEnum.No_confirmation_of_updates,
 				LoadText = () => Translator.String("U20_Exception_4"),
 				Rating = TypesMessages.Error,
                 ReportToServer = false

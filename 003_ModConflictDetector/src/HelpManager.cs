@@ -29,29 +29,29 @@ namespace ModConflictDetector
         /// </summary>
         public static Dictionary<Int32, RegisteredHelp> RegisteredHelp = new Dictionary<Int32, RegisteredHelp>()
         {
-            [0] = new RegisteredHelp
+            [FlagKeys.FirstPageSearchResult] = new RegisteredHelp
             {
-                Code = 0,
+                Code = FlagKeys.FirstPageSearchResult,
                 LoadText = () => Translator.String("U11_s_mb_t2")
             },
-            [1] = new RegisteredHelp
+            [FlagKeys.HelpScanGameS] = new RegisteredHelp
             {
-                Code = 1,
+                Code = FlagKeys.HelpScanGameS,
                 LoadText = () => Translator.String("U21_Help_1")
             },
-            [2] = new RegisteredHelp
+            [FlagKeys.HelpDelayS] = new RegisteredHelp
             {
-                Code = 2,
+                Code = FlagKeys.HelpDelayS,
                 LoadText = () => Translator.String("U21_Help_2")
             },
-            [3] = new RegisteredHelp
+            [FlagKeys.HelpFindDuplicatesS] = new RegisteredHelp
             {
-                Code = 3,
+                Code = FlagKeys.HelpFindDuplicatesS,
                 LoadText = () => Translator.String("U21_Help_3")
             },
-            [4] = new RegisteredHelp
+            [FlagKeys.ChangeSettingsLang] = new RegisteredHelp
             {
-                Code = 4,
+                Code = FlagKeys.ChangeSettingsLang,
                 LoadText = () => Translator.String("U21_Help_4")
             }
         };
