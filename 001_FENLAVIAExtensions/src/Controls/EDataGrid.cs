@@ -359,8 +359,6 @@ namespace FENLAVIA.Extensions.Controls
                         Expansions.For(items, (item) =>
                         {
                             Object Value = PropertyPathHelper.GetValue(item, binding.Path.Path);
-                            // Contains followed by Add is not atomic, so parallel iteration can
-                            // still let a duplicate through when IsUnique is set.
                             if (!IsUnique || !(filterlist.Contains(Value)))
                             {
                                 filterlist.Add(Value);

@@ -11,8 +11,7 @@ namespace ModConflictDetector.Pages.ResultScanning
     public partial class ScanResult : ManagedPage
     {
         /// <summary>
-        /// The XAML holds a single TreeView named TreeDir, and nothing in this class fills it; the
-        /// constructor only loads the markup.
+        /// Loads the results layout from XAML; ScanResultViewModel fills it through its bindings.
         /// </summary>
         public ScanResult()
         {

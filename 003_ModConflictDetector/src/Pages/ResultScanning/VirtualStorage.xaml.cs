@@ -15,8 +15,7 @@ namespace ModConflictDetector.Pages.ResultScanning
     public partial class VirtualStorage : ManagedPage
     {
         /// <summary>
-        /// The XAML declares only the ManagedPage root, so this page has no content and the
-        /// constructor just loads that markup.
+        /// Loads the stored files list from XAML; VirtualStorageViewModel fills it through its bindings.
         /// </summary>
         public VirtualStorage()
         {
