@@ -197,15 +197,15 @@ namespace ModConflictDetector.ViewModel
             var FilesNotGame = FilesList.Where(x => x.IsGameFile == false).ToList();
 
             //Диалоговое окно потверждения удаления файлов
-            var o = await Messenger.Default.SendAsync<NotificationMessage<object>, object>(new NotificationMessage<object>(FilesNotGame, "DeleteFile"));
+            var answer = await Messenger.Default.SendAsync<NotificationMessage<object>, object>(new NotificationMessage<object>(FilesNotGame, "DeleteFile"));
 
             // A null result means the confirmation dialog was dismissed, and nothing is deleted.
-            if (o == null)
+            if (answer == null)
             {
                 Messenger.Default.Send(new NotificationMessage("LoadFalse"));
                 return;
             }
-            var Method = (FileRemovalMethod)o;
+            var Method = (FileRemovalMethod)answer;
 
             // Deletion and the item refresh run off the UI thread.
             await Task.Run(() =>

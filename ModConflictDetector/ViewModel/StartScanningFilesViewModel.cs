@@ -87,13 +87,13 @@ namespace ModConflictDetector.ViewModel
             var openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = true;
 
-            var l = AppSettings.Default.SearchMask.ToArray();
+            var masks = AppSettings.Default.SearchMask.ToArray();
 
-            var list = new List<string>(l.Length * 2);
-            for (var i = 0; i < l.Length; i++)
+            var list = new List<string>(masks.Length * 2);
+            for (var i = 0; i < masks.Length; i++)
             {
-                list.Add(l[i]);
-                list.Add(l[i]);
+                list.Add(masks[i]);
+                list.Add(masks[i]);
             }
 
             openFileDialog.Filter = string.Join("|", list.ToArray());

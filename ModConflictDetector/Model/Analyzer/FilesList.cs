@@ -54,14 +54,14 @@ namespace ModConflictDetector.Model.Analyzer
         public async Task UploadingFiles (string[] files, bool IsGame)
         {
             Status = Status.Started;
-            var f = await Task.Run(() => {
+            var completed = await Task.Run(() => {
                 StatusAnalysis = StatusAnalysis.UploadingIsInProgress;
                 var numProcs = Environment.ProcessorCount + 1;
                 MaxPosition = files.Length;
                 Position = 0;
                 var result = true;
                 Parallel.For(0, files.Length, new ParallelOptions { MaxDegreeOfParallelism = numProcs }, 
-                (i, y) => {
+                (i, state) => {
                     try
                     {
                         var file = CurrentFile = new ModInfo(files[i], IsGame);
@@ -74,7 +74,7 @@ namespace ModConflictDetector.Model.Analyzer
                         while (Status == Status.Pause) Thread.Sleep(1000);
                         // Break stops new iterations from starting. The false result keeps Status
                         // at Canceled after the task.
-                        if (Status == Status.Canceled) { y.Break(); result = false; }
+                        if (Status == Status.Canceled) { state.Break(); result = false; }
                     }
                     catch (Exception ex)
                     {
@@ -91,7 +91,7 @@ namespace ModConflictDetector.Model.Analyzer
                 return result;
             });
             CurrentFile = null;
-            if (f) Status = Status.NotStarted;
+            if (completed) Status = Status.NotStarted;
             NotifyCollectionChanged();
         }
 
@@ -142,7 +142,7 @@ namespace ModConflictDetector.Model.Analyzer
                 var count = MaxPosition = col.Count();
                 Position = 0;
                 Parallel.For(0, count, new ParallelOptions { MaxDegreeOfParallelism = numProcs }, 
-                (i1, y) => { 
+                (i1, state) => { 
                     var file = CurrentFile = col.ElementAt(i1);
                     // Each pair is compared once, from the earlier file, and the link is recorded
                     // on both files.
@@ -169,7 +169,7 @@ namespace ModConflictDetector.Model.Analyzer
                     while (Status == Status.Pause) Thread.Sleep(1000);
                     // Break ends this category's loop only. The outer loop still moves on to the
                     // next category.
-                    if (Status == Status.Canceled) y.Break();
+                    if (Status == Status.Canceled) state.Break();
                 });
             }
             CurrentFile = null;
@@ -188,7 +188,7 @@ namespace ModConflictDetector.Model.Analyzer
             MaxPosition = col.Count();
             Position = 0;
             Parallel.For(0, col.Count(), new ParallelOptions { MaxDegreeOfParallelism = numProcs }, 
-            (i1, y) => {
+            (i1, state) => {
                 var CurrentFile = this.CurrentFile = col.ElementAt(i1);
                 // Cleared so that running the search again does not pile up earlier results.
                 CurrentFile.FilesConflictsResource.Clear();
@@ -222,7 +222,7 @@ namespace ModConflictDetector.Model.Analyzer
                 }
                 if (CurrentFile.ConflictType == ConflictTypeModEnum.None) CurrentFile.ConflictType = ConflictTypeModEnum.None;
                 while (Status == Status.Pause) Thread.Sleep(1000);
-                if (Status == Status.Canceled) y.Break();
+                if (Status == Status.Canceled) state.Break();
             });
             this.CurrentFile = null;
             StatusAnalysis = StatusAnalysis.Ready;

@@ -96,15 +96,15 @@ namespace ModConflictDetector.Model.Navigator
             var signal = new SemaphoreSlim(0,1);
             GetFrame(f => 
             {
-                NavigatedEventHandler b = null;
-                b=(s,ee)=> 
+                NavigatedEventHandler navigated = null;
+                navigated=(s,ee)=> 
                 {
                     // Unsubscribe before releasing. Otherwise a later navigation would release
                     // again past the maximum of 1 and throw SemaphoreFullException.
-                    f.Navigated -=	b;
+                    f.Navigated -=	navigated;
 					signal.Release();
                 };
-				f.Navigated +=	b;
+				f.Navigated +=	navigated;
                 f.Navigate(regdata[CurrentPageKey = pageKey], parameter);
             });
 			// Blocks the calling thread until Navigated has fired for this navigation. The UI thread
